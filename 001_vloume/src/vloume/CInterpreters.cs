@@ -1,0 +1,9 @@
+namespace vloume
+{
+    /// <summary>
+    /// Holds no members, so nothing in this file reaches the native library.
+    /// </summary>
+    public class CInterpreters
+    {
+    }
+}
