@@ -320,7 +320,7 @@ namespace RalleNia
             {
                 // TakePhotoPath must end in a separator, which btSelectFolder_Click ensures. For
                 // example, "D:\\Photos\\" becomes "D:\\Photos\\2024-05-01\\".
-                strFilePath = FrmMain.sysconfig.takephotoConfig.TakePhotoPath + System.DateTime.Now.ToString("yyyy-MM-dd") + "\\";
+                strFilePath = FrmMain.sysconfig.takephotoConfig.TakePhotoPath + System.DateTime.Now.ToString("yyyy-MM-dd") + System.IO.Path.DirectorySeparatorChar;
             }
             else
             {

@@ -434,7 +434,7 @@ namespace RalleNia
         private delegate void InvokeDelegate();
         private delegate void SafeUpdate3D(Bitmap bmpImage);
         /// <summary>
-        /// Copies the whole array straight to Scan0, so the rows are taken as tightly packed at
+        /// Copies the picture's width*height*3 bytes straight to Scan0, so the rows are taken as tightly packed at
         /// width*3 bytes. That matches GDI+'s 4-byte row padding when width*3 is a multiple of 4,
         /// as it is for 640 (1920) and 1280 (3840).
         /// </summary>
@@ -443,7 +443,7 @@ namespace RalleNia
             Bitmap outputImage = new Bitmap(width, height, PixelFormat.Format24bppRgb);
             BitmapData bmpData = outputImage.LockBits(new Rectangle(0, 0, outputImage.Width, outputImage.Height), ImageLockMode.WriteOnly, outputImage.PixelFormat);
             IntPtr ptr = bmpData.Scan0;
-            Marshal.Copy(image, 0, ptr, image.Length);
+            Marshal.Copy(image, 0, ptr, width * height * 3);
             outputImage.UnlockBits(bmpData);
             return outputImage;
         }
@@ -496,6 +496,9 @@ namespace RalleNia
                     // 100 is the wait passed to the SDK. A non-zero result skips the drawing and
                     // the measurement check for this pass and retries at once, without the 100 ms
                     // sleep at the bottom of the loop.
+                    pFrame.bufferSize = iWidth * iHeight * 2 + iColorWidth * iColorHeight * iChannel; // 深度图 + 彩色图
+                    pImage = Marshal.AllocHGlobal(pFrame.bufferSize);
+                    pFrame.userBuffer = pImage;
                     iRetDk = CTyvloume.TYVolumeSystemGetImage(ref pFrame, 100);
                     if (iRetDk != 0)
                     {
@@ -1264,7 +1267,7 @@ namespace RalleNia
                     // joined by plain concatenation.
                     if (1 == FrmMain.sysconfig.pickupConfig.ImageCategory) // 以图片区分 => 以日期区分
                     {
-                        strTempFolderPath = FrmMain.sysconfig.pickupConfig.ImagePath + DateTime.Now.ToString("yyyy-MM-dd") + "\\";
+                        strTempFolderPath = FrmMain.sysconfig.pickupConfig.ImagePath + DateTime.Now.ToString("yyyy-MM-dd") + Path.DirectorySeparatorChar;
                     }
                     else  // 以最上层文件夹区分 => 以日期区分
                     {
@@ -1281,7 +1284,7 @@ namespace RalleNia
                     #region 保存彩色图
                     if (1 == FrmMain.sysconfig.weightParaCfg.WeightTrigger)
                     {
-                        this.saveVolumeColorPhoto(strTempFolderPath, strSaveVolumeImgName);
+                        this.saveVolumeColorPhoto(strTempFolderPath, strDecodeOut);
                     }
                     else
                     {
@@ -1290,7 +1293,7 @@ namespace RalleNia
                         // added to 包裹记录.xlsx in the same folder.
                         if (1 == FrmMain.sysconfig.pickupConfig.ImageWaterMark)
                         {
-                            this.saveVolumeColorPhoto(strTempFolderPath, strSaveVolumeImgName);
+                            this.saveVolumeColorPhoto(strTempFolderPath, strDecodeOut);
 
                             #region 保存数据记录至Excel文件
                             string[] sData = { strDecodeOut, strWeightOut, iPackageInfo[0].ToString() + "*" + iPackageInfo[1].ToString() + "*" + iPackageInfo[2].ToString(), (iPackageInfo[0] * iPackageInfo[1] * iPackageInfo[2]).ToString(), DateTime.Now.ToString("yyyy-MM-dd") + " " + DateTime.Now.ToString("HH:mm:ss") };
@@ -1432,8 +1435,8 @@ namespace RalleNia
             int iSafeRectSize = Marshal.SizeOf(safeRect);
             intPtrsafeRect = Marshal.AllocHGlobal(iSafeRectSize);
             Marshal.StructureToPtr(safeRect, intPtrsafeRect, true);
-            CTyvloume.TYVolumeSystemWriteProperty(TY_PM_TYPE.TY_PM_RECT_PLANE, intPtrbgRect, iRectSize);
-            CTyvloume.TYVolumeSystemWriteProperty(TY_PM_TYPE.TY_PM_RECT_OBJECT_LIMITED, intPtrsafeRect, iSafeRectSize);
+            CTyvloume.TYVolumeSystemWriteProperty(TY_PM_TYPE.ID_PM_int4_DEPTH_ROI, intPtrbgRect, iRectSize);
+            CTyvloume.TYVolumeSystemWriteProperty(TY_PM_TYPE.ID_PM_int4_SAFE_RECT, intPtrsafeRect, iSafeRectSize);
             Marshal.FreeHGlobal(intPtrbgRect);
             Marshal.FreeHGlobal(intPtrsafeRect);
         }
@@ -1461,19 +1464,19 @@ namespace RalleNia
             {
                 // enableColor true=彩色 false=深度
                 Marshal.WriteInt32(intPtrData, FrmMain.sysconfig.volumeConfig.EnableColor);
-                CTyvloume.TYVolumeSystemWriteProperty(TY_PM_TYPE.TY_PM_ENABLE_COLOR, intPtrData, 4);
+                CTyvloume.TYVolumeSystemWriteProperty(TY_PM_TYPE.ID_PM_bool_ENABLE_COLOR, intPtrData, 4);
                 // TY_PM_THIN_THRESHOLD
                 Marshal.WriteInt32(intPtrData, FrmMain.sysconfig.volumeConfig.ThinThreshold);
-                CTyvloume.TYVolumeSystemWriteProperty(TY_PM_TYPE.TY_PM_THIN_THRESHOLD, intPtrData, 4);
+                CTyvloume.TYVolumeSystemWriteProperty(TY_PM_TYPE.ID_PM_int_THIN_THRED, intPtrData, 4);
                 // 设置工作模式
                 Marshal.WriteInt32(intPtrData, FrmMain.sysconfig.volumeConfig.AlwaysBox);
-                CTyvloume.TYVolumeSystemWriteProperty(TY_PM_TYPE.TY_PM_WORKING_MODE, intPtrData, 4);
+                CTyvloume.TYVolumeSystemWriteProperty(TY_PM_TYPE.ID_PM_bool_ALWAYS_BOX, intPtrData, 4);
                 // TY_PM_RECALIB
                 Marshal.WriteInt32(intPtrData, FrmMain.sysconfig.volumeConfig.RedoUnblankIrReg);
-                CTyvloume.TYVolumeSystemWriteProperty(TY_PM_TYPE.TY_PM_RECALIB, intPtrData, 4);
+                CTyvloume.TYVolumeSystemWriteProperty(TY_PM_TYPE.ID_PM_bool_REDO_UNBLANK_IRREG, intPtrData, 4);
                 // TY_PM_OBJECT_LEAST_HEIGHT
                 Marshal.WriteInt32(intPtrData, FrmMain.sysconfig.volumeConfig.LeastHeight);
-                CTyvloume.TYVolumeSystemWriteProperty(TY_PM_TYPE.TY_PM_OBJECT_LEAST_HEIGHT, intPtrData, 4);
+                CTyvloume.TYVolumeSystemWriteProperty(TY_PM_TYPE.ID_PM_int_LEAST_HEIGHT, intPtrData, 4);
 
                 Marshal.FreeHGlobal(intPtrData);
             }
