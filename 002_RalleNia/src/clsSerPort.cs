@@ -41,7 +41,14 @@ namespace RalleNia
             m_SpCom.Parity = (Parity)FrmMain.sysconfig.serialPortCfg.SerParity;
             m_SpCom.StopBits = (StopBits)FrmMain.sysconfig.serialPortCfg.SerStop;
             // DataReceived, if subscribed, is raised only after WeightLen bytes are buffered.
-            m_SpCom.ReceivedBytesThreshold = FrmMain.sysconfig.weightParaCfg.WeightLen;
+            try
+            {
+                m_SpCom.ReceivedBytesThreshold = FrmMain.sysconfig.weightParaCfg.WeightLen;
+            }
+            catch (NotImplementedException)
+            {
+                // Mono's SerialPort has no threshold; nothing here subscribes DataReceived.
+            }
             try
             {
                 m_SpCom.Open();
