@@ -261,9 +261,14 @@ namespace RalleNia
 
                 IntPtr pBits = IntPtr.Zero;
                 pBits = videoCam.GetBitMap();
-                // The Bitmap wraps pBits directly, using the capture's own width, height and
-                // stride, and does not copy the pixels.
-                rgbPhoto = new Bitmap(videoCam.Width, videoCam.Height, videoCam.Stride, PixelFormat.Format24bppRgb, pBits);
+                // The pixels are copied out of pBits, which is freed at the end of this pass while
+                // the picture box still shows rgbPhoto. Both use the same 4-byte row padding.
+                byte[] frame = new byte[videoCam.Stride * videoCam.Height];
+                Marshal.Copy(pBits, frame, 0, frame.Length);
+                rgbPhoto = new Bitmap(videoCam.Width, videoCam.Height, PixelFormat.Format24bppRgb);
+                BitmapData bmpData = rgbPhoto.LockBits(new Rectangle(0, 0, videoCam.Width, videoCam.Height), ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
+                Marshal.Copy(frame, 0, bmpData.Scan0, frame.Length);
+                rgbPhoto.UnlockBits(bmpData);
                 // Rotate180FlipX amounts to a vertical flip. It turns the bottom-up DIB row order
                 // into a normal top-down image.
                 rgbPhoto.RotateFlip(RotateFlipType.Rotate180FlipX);
