@@ -1,0 +1,25 @@
+using System.Configuration;
+using Xunit;
+
+namespace RalleNia.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void ProgramStartsAndOpensBothWindows()
+        {
+            FrmMain main = Ui.StartMain();
+            Assert.Equal("Doki", FrmMain.sysconfig.pickupConfig.VolumeDevice);
+            main.msVolumeCamera.PerformClick();
+            main.msPhotoCamera.PerformClick();
+            Assert.True(main.msVolumeCamera.Checked && main.msPhotoCamera.Checked);
+            Ui.Wait(1000);
+            System.Console.WriteLine(ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).FilePath);
+            System.Console.WriteLine(string.Join("|", Ui.Messages));
+            main.msVolumeCamera.PerformClick();
+            main.msPhotoCamera.PerformClick();
+            Assert.False(main.msVolumeCamera.Checked || main.msPhotoCamera.Checked);
+            Ui.Close(main);
+        }
+    }
+}
