@@ -806,8 +806,8 @@ namespace RalleNia
             int iH = this.iColorHeight;
             try
             {
-                IntPtr ptrImage = System.Runtime.InteropServices.Marshal.UnsafeAddrOfPinnedArrayElement(this.ptrImage, 0);
-                Bitmap rbgBitmap = new Bitmap(iW, iH, iW * 3, PixelFormat.Format24bppRgb, ptrImage);
+                // The colour frame is copied out, since ptrImage is not pinned and the worker keeps refilling it.
+                Bitmap rbgBitmap = createBitmap24bppRgb(this.ptrImage, iW, iH);
                 ImageFormat imgFormat = ImageFormat.Jpeg;
                 string strImgSuffix = ".jpg";
                 // An unknown ImageFormat value keeps the JPEG default.
@@ -1082,6 +1082,11 @@ namespace RalleNia
 
             if (bSingleTrigger)
             {
+                // The corners are fetched first: the order rule below reads them.
+                #region 绘制包裹的边界坐标
+                markPackagePosition();
+                #endregion
+
                 this.Invoke(new MethodInvoker(delegate
                 {
                     // FixLenOutput = 1 shows the values in the order measured.
@@ -1113,10 +1118,6 @@ namespace RalleNia
                     // wraps without an error outside a checked context.
                     this.lbShowVolume.Text = (this.iPackageInfo[0] * this.iPackageInfo[1] * this.iPackageInfo[2]).ToString();
                 }));
-
-                #region 绘制包裹的边界坐标
-                markPackagePosition();
-                #endregion
 
                 if (FrmMain.sysconfig.assistantCfg.CloseVoice == 0)
                 {

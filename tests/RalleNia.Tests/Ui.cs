@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -44,9 +46,14 @@ namespace RalleNia.Tests
             owner.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(owner, args);
         }
 
-        /// <summary>Starts the program's main window as Program.Main does, with message boxes answered.</summary>
+        /// <summary>
+        /// Starts the program's main window as Program.Main does, on the program's own App.config
+        /// (what an earlier test saved is put back), with message boxes answered.
+        /// </summary>
         public static FrmMain StartMain()
         {
+            File.Copy("RalleNia.exe.config", AppDomain.CurrentDomain.SetupInformation.ConfigurationFile, true);
+            ConfigurationManager.RefreshSection("appSettings");
             Messages.Clear();
             Answer = DialogResult.Yes;
             if (boxCloser == null)
@@ -68,6 +75,41 @@ namespace RalleNia.Tests
                 Button button = box.Controls.OfType<Button>().FirstOrDefault(b => b.DialogResult == Answer) ?? box.Controls.OfType<Button>().First();
                 button.PerformClick();
             }
+        }
+
+        /// <summary>A setting as the program saved it in its config file.</summary>
+        public static string Saved(string key)
+        {
+            return ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings[key].Value;
+        }
+
+        /// <summary>Puts one package in front of the volume stand-ins: "length width height angle", or "" for none.</summary>
+        public static void Scene(string scene)
+        {
+            string path = Path.GetFullPath("scene.txt");
+            File.WriteAllText(path, scene);
+            Environment.SetEnvironmentVariable("VOLUME_SCENE", path);
+        }
+
+        /// <summary>Opens the volume window on the given device from the main window's menu.</summary>
+        public static FrmVolumeMeasure OpenVolume(FrmMain main, string device)
+        {
+            FrmMain.sysconfig.pickupConfig.VolumeDevice = device;
+            main.msVolumeCamera.PerformClick();
+            Wait(500);
+            return Get<FrmVolumeMeasure>(main, "frmVolume");
+        }
+
+        public static string[] Sizes(FrmVolumeMeasure volume)
+        {
+            return new[] { "lbShowLength", "lbWidth", "lbHeight", "lbShowVolume" }.Select(n => Get<Label>(volume, n).Text).ToArray();
+        }
+
+        /// <summary>Hands a barcode to the windows as a scanner does: typed into the main window, then Enter.</summary>
+        public static void Barcode(FrmMain main, string barcode)
+        {
+            Get<TextBox>(main, "tbBarcode").Text = barcode;
+            Call(main, "tbBarcode_KeyDown", main, new KeyEventArgs(Keys.Enter));
         }
 
         public static void Close(Form form)
