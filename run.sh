@@ -14,6 +14,7 @@ mkdir -p "$USER32_WINDOWS"
 dotnet stubs/TdsServer/bin/Debug/net10.0/TdsServer.dll 002_RalleNia/schema.sql "$out/RalleNia.db" 1433 &
 tds=$!
 trap 'kill $tds 2>/dev/null' EXIT
+for i in $(seq 50); do (exec 3<>/dev/tcp/127.0.0.1/1433) 2>/dev/null && break; sleep 0.2; done
 xvfb=()
 [ -n "$DISPLAY" ] || xvfb=(xvfb-run -a -s "-screen 0 1280x1024x24")
 if [ "$1" = test ]; then
