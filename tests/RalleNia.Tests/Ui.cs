@@ -48,12 +48,19 @@ namespace RalleNia.Tests
 
         /// <summary>
         /// Starts the program's main window as Program.Main does, on the program's own App.config
-        /// (what an earlier test saved is put back), with message boxes answered.
+        /// (what an earlier test saved is put back) with the given key/value settings changed, and
+        /// with message boxes answered.
         /// </summary>
-        public static FrmMain StartMain()
+        public static FrmMain StartMain(params string[] settings)
         {
             File.Copy("RalleNia.exe.config", AppDomain.CurrentDomain.SetupInformation.ConfigurationFile, true);
-            ConfigurationManager.RefreshSection("appSettings");
+            Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+            for (int i = 0; i < settings.Length; i += 2)
+                config.AppSettings.Settings[settings[i]].Value = settings[i + 1];
+            config.Save();
+            // RefreshSection is a no-op on Mono, which keeps the configuration it read first.
+            object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            system.GetType().GetField("cfg", BindingFlags.NonPublic | BindingFlags.Instance)?.SetValue(system, null);
             Messages.Clear();
             Answer = DialogResult.Yes;
             if (boxCloser == null)
