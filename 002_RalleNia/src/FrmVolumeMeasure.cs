@@ -932,7 +932,6 @@ namespace RalleNia
         {
             bool bSingleTrigger = false;
             int iRetDk = 0;
-            string strSaveVolumeImgName = "";
             string strTempFolderPath = "";
 
             if (!this.IsHandleCreated && !this.IsDisposed)
