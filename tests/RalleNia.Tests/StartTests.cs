@@ -1,4 +1,3 @@
-using System.Configuration;
 using Xunit;
 
 namespace RalleNia.Tests
@@ -14,8 +13,7 @@ namespace RalleNia.Tests
             main.msPhotoCamera.PerformClick();
             Assert.True(main.msVolumeCamera.Checked && main.msPhotoCamera.Checked);
             Ui.Wait(1000);
-            System.Console.WriteLine(ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).FilePath);
-            System.Console.WriteLine(string.Join("|", Ui.Messages));
+            Assert.Empty(Ui.Messages);
             main.msVolumeCamera.PerformClick();
             main.msPhotoCamera.PerformClick();
             Assert.False(main.msVolumeCamera.Checked || main.msPhotoCamera.Checked);
