@@ -33,8 +33,7 @@ namespace RalleNia.Tests
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => !f.IsDisposed).ToList())
                 Ui.Close(form);
-            File.WriteAllText(At("scene"), "305 204 150 0");
-            Environment.SetEnvironmentVariable("VOLUME_SCENE", At("scene"));
+            Ui.Scene("305 204 150 0");
             Environment.SetEnvironmentVariable("USER32_WINDOWS", Dir);
         }
 
@@ -65,8 +64,7 @@ namespace RalleNia.Tests
             sysconfig.pickupConfig.AutoSend = 1;
             sysconfig.assistantCfg.CloseVoice = 1;
             set();
-            main.msVolumeCamera.PerformClick();
-            return Ui.Get<FrmVolumeMeasure>(main, "frmVolume");
+            return Ui.OpenVolume(main, "Doki");
         }
 
         static void Sends(string line, Proc receiver, Action set)
