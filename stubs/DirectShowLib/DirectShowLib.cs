@@ -68,14 +68,22 @@ namespace DirectShowLib
 
     public struct DsCAUUID { public int cElems; public IntPtr pElems; }
 
-    public struct FilterInfo { public string achName; public IFilterGraph pGraph; }
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+    public struct FilterInfo
+    {
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 128)] public string achName;
+        [MarshalAs(UnmanagedType.Interface)] public IFilterGraph pGraph;
+    }
 
     public enum VfwCompressDialogs { Config = 1, About = 2, QueryConfig = 4, QueryAbout = 8 }
 
-    public interface IBaseFilter { int QueryFilterInfo(out FilterInfo pInfo); }
+    // IBaseFilter and ISpecifyPropertyPages are also called on the COM object a moniker binds.
+    [ComImport, Guid("56A86895-0AD4-11CE-B03A-0020AF0BA770"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+    public interface IBaseFilter { [PreserveSig] int QueryFilterInfo(out FilterInfo pInfo); }
     public interface IPin { int EnumMediaTypes(out IEnumMediaTypes ppEnum); }
     public interface IEnumMediaTypes { int Next(int cMediaTypes, AMMediaType[] ppMediaTypes, IntPtr pcFetched); }
-    public interface ISpecifyPropertyPages { int GetPages(out DsCAUUID pPages); }
+    [ComImport, Guid("B196B28B-BAB4-101A-B69C-00AA00341D07"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+    public interface ISpecifyPropertyPages { [PreserveSig] int GetPages(out DsCAUUID pPages); }
     public interface IAMVfwCompressDialogs { int ShowDialog(VfwCompressDialogs iDialog, IntPtr hwnd); }
     public interface IAMStreamConfig { int GetFormat(out AMMediaType pmt); int SetFormat(AMMediaType pmt); }
     public interface IFilterGraph { int AddFilter(IBaseFilter pFilter, string pName); }
@@ -155,10 +163,7 @@ namespace DirectShowLib
 
         public int AddSourceFilterForMoniker(Moniker pMoniker, object pCtx, string lpcwstrFilterName, out IBaseFilter ppFilter)
         {
-            Guid iid = typeof(IBaseFilter).GUID;
-            object o;
-            pMoniker.BindToObject(pCtx, null, ref iid, out o);
-            ppFilter = (IBaseFilter)o;
+            ppFilter = pMoniker.CreateFilter();
             return AddFilter(ppFilter, lpcwstrFilterName);
         }
 

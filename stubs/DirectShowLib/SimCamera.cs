@@ -20,19 +20,33 @@ namespace DirectShowLib.SDK
             VFW_E_WRONG_STATE = unchecked((int)0x80040227);
     }
 
-    /// <summary>Device moniker: BindToObject makes a new filter for the simulated camera.</summary>
+    /// <summary>
+    /// Device moniker: BindToObject makes a new filter for the simulated camera and hands it out as
+    /// Windows does, as a COM object (an RCW on the libcomobject stand-in around the filter's CCW).
+    /// The graph's own filter is made directly (CreateFilter), as the graph works on its classes.
+    /// </summary>
     public class Moniker
     {
         readonly string name;
         internal Moniker(string name) { this.name = name; }
 
+        [DllImport("comobject")]
+        static extern IntPtr ComObject_Wrap(IntPtr inner);
+
+        internal CameraFilter CreateFilter() { return new CameraFilter(name); }
+
         public void BindToObject(object pbc, object pmkToLeft, ref Guid riidResult, out object ppvResult)
         {
-            ppvResult = new CameraFilter(name);
+            IntPtr inner = Marshal.GetIUnknownForObject(CreateFilter());
+            IntPtr outer = ComObject_Wrap(inner);
+            Marshal.Release(inner);
+            ppvResult = Marshal.GetObjectForIUnknown(outer);
+            Marshal.Release(outer);
         }
     }
 
     /// <summary>Base of the simulated filters: name, graph, and the downstream filter samples go to.</summary>
+    [ComVisible(true)]
     public class SimFilter : IBaseFilter
     {
         internal string Name = "";
@@ -51,7 +65,8 @@ namespace DirectShowLib.SDK
     }
 
     /// <summary>Video capture source filter; a worker thread pushes frames while the graph runs.</summary>
-    class CameraFilter : SimFilter, ISpecifyPropertyPages
+    [ComVisible(true)]
+    public class CameraFilter : SimFilter, ISpecifyPropertyPages
     {
         internal readonly CameraPin Pin = new CameraPin();
         Thread worker;

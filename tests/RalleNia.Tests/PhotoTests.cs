@@ -71,6 +71,18 @@ namespace RalleNia.Tests
         }
 
         [Fact]
+        public void PropertyPagesOpenTwice()
+        {
+            FrmMain main = Ui.StartMain();
+            FrmTakePhoto photo = OpenPhoto(main);
+            Button property = Ui.Get<Button>(photo, "btCameraProperty");
+            property.PerformClick();
+            property.PerformClick();
+            Assert.NotNull(Ui.Get<object>(photo, "theDevice"));
+            Ui.Close(main);
+        }
+
+        [Fact]
         public void NoPhotoWithoutTheSyncSetting()
         {
             FrmMain main = Ui.StartMain();
