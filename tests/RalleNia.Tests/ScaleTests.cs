@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.IO.Ports;
+using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
 using static RalleNia.FrmMain;
@@ -68,17 +71,32 @@ namespace RalleNia.Tests
             }
         }
 
-        /// <summary>Mono never raises DataReceived, so the controller's input goes to the callback here.</summary>
+        /// <summary>The controller's input reply as clsSignalControl reads it: X1 set starts the measurement, input 0 does
+        /// not. Mono never raises DataReceived, so the test raises it in its place on a worker thread, as Windows does when
+        /// bytes arrive.</summary>
         [Fact]
         public void InputX1TriggersTheMeasurement()
         {
-            FrmVolumeMeasure vol = OutputTests.Open(out FrmMain main, delegate { });
-            Ui.Call(main, "SignalControlCallBack", (byte)0x02);
-            Ui.Wait(1000);
-            Assert.Equal("---", Text(vol, "lbShowVolume"));
-            Ui.Call(main, "SignalControlCallBack", (byte)0x03);
-            Assert.True(Ui.Pump(() => Text(vol, "lbShowVolume") == "9333000"));
-            Ui.Close(main);
+            using (Proc box = Setup("signal", "signalcontrol.py --input-file " + Proc.At("input")))
+            {
+                FrmVolumeMeasure vol = OutputTests.Open(out FrmMain main, delegate { }, "SingalControlEnable", "1", "SingalControlPortName", Proc.At("signal"));
+                object control = Ui.Get<object>(main, "signalControl");
+                SerialPort port = Ui.Get<SerialPort>(control, "m_SpCom");
+                object chars = Activator.CreateInstance(typeof(SerialDataReceivedEventArgs), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { SerialData.Chars }, null);
+                Action<string> reply = input =>
+                {
+                    File.WriteAllText(Proc.At("input"), "0x" + input);
+                    Assert.True(Ui.Pump(() => box.Text.Contains("input " + input + " sent") && port.BytesToRead == 6));
+                    Task handler = Task.Run(() => Ui.Call(control, "ReceiveSignalControlData", port, chars));
+                    Assert.True(Ui.Pump(() => handler.Status == TaskStatus.RanToCompletion));
+                };
+                reply("00");
+                Ui.Wait(1000);
+                Assert.Equal("---", Text(vol, "lbShowVolume"));
+                reply("01");
+                Assert.True(Ui.Pump(() => Text(vol, "lbShowVolume") == "9333000"));
+                Ui.Close(main);
+            }
         }
 
         /// <summary>Fields between '=' count at WeightLen - 1 characters, reversed with IsReversal "1"; stable when the
