@@ -88,9 +88,7 @@ namespace RalleNia.Tests
                     sysconfig.assistantCfg.UartBindOutput = 1;
                     sysconfig.outputPortCfg.OutputSerialPortName = Proc.At("out");
                 });
-                TextBox barcode = Ui.Get<TextBox>(main, "tbBarcode");
-                barcode.Text = "BC1";
-                Ui.Call(main, "tbBarcode_KeyDown", barcode, new KeyEventArgs(Keys.Enter));
+                Ui.Barcode(main, "BC1");
                 Assert.Equal("BC1,305,204,150", port.Read(15));
                 Ui.Close(main);
             }
