@@ -155,7 +155,7 @@ namespace RalleNia
             threadRun = true;
             photoThread.Start();
         }
-        void initVideoCam(string strVideoPath)
+        bool initVideoCam(string strVideoPath)
         {
             // A frame value of 0 is passed to Capture for the frame rate.
             videoFrame = 0;
@@ -168,7 +168,9 @@ namespace RalleNia
             catch (Exception er)
             {
                 MessageBox.Show(er.Message);
+                return false;
             }
+            return true;
         }
 
         /// <summary>
@@ -242,8 +244,10 @@ namespace RalleNia
                     devVideoPath = _SystemCamereas[i].DevicePath;
                     cmbDeviceList.SelectedIndex = 0;
 
-                    initVideoCam(devVideoPath);
-                    initTakePhotoThread();
+                    if (initVideoCam(devVideoPath))
+                    {
+                        initTakePhotoThread();
+                    }
 
                     return;//Only one video is valid 
                 }
@@ -385,6 +389,7 @@ namespace RalleNia
                 
                 tgtRgbPhoto.Save(strFileName + strImageExt, imgfmt); //Use default parameters.
                 gfxScreenshot.Dispose();
+                tgtRgbPhoto.Dispose();
             }
             catch (Exception er)
             {
@@ -607,11 +612,11 @@ namespace RalleNia
         private void cmbVideoResolution_SelectedIndexChanged(object sender, EventArgs e)
         {
             // A running preview must be stopped and the device released before it is reopened at
-            // the new size.
+            // the new size. The worker stops first, since it reads from the device.
             if (threadRun == true)
             {
-                videoCamFinalize();
                 takePhotoThreadFinalize();
+                videoCamFinalize();
             }
 
             // The items have the form "WxH", for example "1280x720", which gives a width of 1280
@@ -636,8 +641,10 @@ namespace RalleNia
 
             if (!string.IsNullOrEmpty(devVideoPath))
             {
-                initVideoCam(devVideoPath);
-                initTakePhotoThread();
+                if (initVideoCam(devVideoPath))
+                {
+                    initTakePhotoThread();
+                }
             }
 
         }

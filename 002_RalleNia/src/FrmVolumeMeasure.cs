@@ -745,6 +745,7 @@ namespace RalleNia
             //标注线条
             bool locktk = false;
             Object lockObj = new object();
+            Pen bluePen = new Pen(Color.Blue, 2), redPen = new Pen(Color.Red, 2);
             try
             {
                 // lines and safePlaneLines are rebuilt under objUpdateUI by the marking methods,
@@ -753,16 +754,18 @@ namespace RalleNia
 
                 foreach (var line in this.lines)
                 {
-                    e.Graphics.DrawLine(new Pen(Color.Blue, 2), line.StartPoint, line.EndPoint);
+                    e.Graphics.DrawLine(bluePen, line.StartPoint, line.EndPoint);
                 }
 
                 foreach (var line in this.safePlaneLines)
                 {
-                    e.Graphics.DrawLine(new Pen(Color.Red, 2), line.StartPoint, line.EndPoint);
+                    e.Graphics.DrawLine(redPen, line.StartPoint, line.EndPoint);
                 }
             }
             finally
             {
+                bluePen.Dispose();
+                redPen.Dispose();
                 if (locktk)
                 {
                     Monitor.Exit(lockObj = objUpdateUI);
@@ -804,6 +807,12 @@ namespace RalleNia
         {
             int iW = this.iColorWidth;
             int iH = this.iColorHeight;
+            // Core and Doki fill ptrImage with a 640x480 frame, as the view shows it.
+            if (!FrmMain.sysconfig.pickupConfig.VolumeDevice.Contains("ShiYin"))
+            {
+                iW = this.iWidth;
+                iH = this.iHeight;
+            }
             try
             {
                 // The colour frame is copied out, since ptrImage is not pinned and the worker keeps refilling it.
@@ -833,6 +842,7 @@ namespace RalleNia
                 else
                 {
                     rbgBitmap.Save(strPicPath + strImgSuffix, imgFormat);
+                    rbgBitmap.Dispose();
                 }
             }
             catch (Exception ex)
@@ -877,6 +887,7 @@ namespace RalleNia
 
                 //将加水印后的图片保存到流中
                 Image.Save(str, format);
+                str.Position = 0;
 
                 Image image5 = System.Drawing.Image.FromStream(str);
                 Bitmap bitmap = new Bitmap(Image.Width, Image.Height, Image.PixelFormat);
@@ -884,8 +895,13 @@ namespace RalleNia
                 g1.DrawImage(image5, new Point(0, 0));
                 bitmap.Save(destPath, format);
 
+                g1.Dispose();
+                bitmap.Dispose();
                 image5.Dispose();
                 Image.Dispose();
+                str.Dispose();
+                f.Dispose();
+                br.Dispose();
             }
 
             catch (Exception ex)
@@ -1183,8 +1199,12 @@ namespace RalleNia
                         }
 
                         // serialPort is created in Load only when UartBindOutput is true, so this
-                        // branch relies on the same flag having been set at load time.
-                        serialPort.Write(strRet);
+                        // branch relies on the same flag having been set at load time. A port that
+                        // failed to open there was reported then, and gets nothing.
+                        if (serialPort.IsOpen)
+                        {
+                            serialPort.Write(strRet);
+                        }
                         #endregion
                     }
                     else if (1 == FrmMain.sysconfig.assistantCfg.AppOutput)  //数据输出至辅助软件

@@ -142,6 +142,7 @@ namespace RalleNia
             {
                 sErrorMessage = e2.Message.ToString();
                 MessageBox.Show(sErrorMessage);
+                cn.Close(); // 关闭连接时回滚未提交的事务
                 return false;
             }
         }
@@ -188,6 +189,7 @@ namespace RalleNia
             catch (Exception e2)
             {
                 sErrorMessage = sSql1 + "  " + sSql2 + e2.Message.ToString();
+                cn.Close(); // 关闭连接时回滚未提交的事务
                 return false;
             }
         }
@@ -868,7 +870,7 @@ namespace RalleNia
 
         public static bool IsNumeric(string value)  //判断是不是数值型
         {
-            return System.Text.RegularExpressions.Regex.IsMatch(value, @"^[+-]?\d*[.]?\d*$");
+            return System.Text.RegularExpressions.Regex.IsMatch(value, @"^[+-]?(\d+[.]?\d*|[.]\d+)$");
         }
 
         public static bool IsInt(string value, ref string sErrorMessage) // 判断是不是整形数字
@@ -901,12 +903,12 @@ namespace RalleNia
 
         public static bool IsInt(string value) // 判断是不是整形数字
         {
-            return System.Text.RegularExpressions.Regex.IsMatch(value, @"^[+-]?\d*$");
+            return System.Text.RegularExpressions.Regex.IsMatch(value, @"^[+-]?\d+$");
         }
 
         public static bool IsUnsign(string value)  //判断是不是数值型
         {
-            return System.Text.RegularExpressions.Regex.IsMatch(value, @"^\d*[.]?\d*$");
+            return System.Text.RegularExpressions.Regex.IsMatch(value, @"^(\d+[.]?\d*|[.]\d+)$");
         }
 
         public string OpenDialog()

@@ -83,8 +83,8 @@ namespace RalleNia
                         break;
                     }
                 }
-                moc = null;
-                mc = null;
+                moc.Dispose();
+                mc.Dispose();
                 return mac;
             }
             catch
@@ -103,7 +103,7 @@ namespace RalleNia
                 ManagementObject disk = new ManagementObject("win32_logicaldisk.deviceid=\"c:\"");
 
                 HDid = disk.Properties["VolumeSerialNumber"].Value.ToString();
-                disk = null;
+                disk.Dispose();
                 return HDid.Trim();
             }
             catch
@@ -129,8 +129,8 @@ namespace RalleNia
                         break;
                     }
                 }
-                moc = null;
-                mc = null;
+                moc.Dispose();
+                mc.Dispose();
                 return st;
             }
             catch
@@ -165,8 +165,8 @@ namespace RalleNia
                 {
                     st = mo["SystemType"].ToString();
                 }
-                moc = null;
-                mc = null;
+                moc.Dispose();
+                mc.Dispose();
                 return st;
             }
             catch
@@ -198,8 +198,8 @@ namespace RalleNia
                 {
                     st = mo["TotalPhysicalMemory"].ToString();
                 }
-                moc = null;
-                mc = null;
+                moc.Dispose();
+                mc.Dispose();
                 return st;
             }
             catch

@@ -207,7 +207,6 @@ namespace RalleNia
                 if (count > 0)
                 {
                     byte[] buffer = new byte[count];
-                    int[] all_data = new int[total_num];
                     m_SpCom.Read(buffer, 0, count);
                     string sReceive = Encoding.ASCII.GetString(buffer, 0, count);
                     // The builder keeps everything received until ClrStringBuilder is called, and
@@ -225,6 +224,9 @@ namespace RalleNia
                     {
                         splitVal = str_builder.ToString().Split(new char[2] { '+', '+' });//给定数据分割点'+'
                     }
+                    // Each field holds at most one reading.
+                    total_num = splitVal.Length;
+                    int[] all_data = new int[total_num];
 
                     i = 0;
                     foreach (string value in splitVal)
@@ -232,7 +234,7 @@ namespace RalleNia
                         if (tag_Scale_Brand.Scale_ShunZhan == tScaleBrand)
                         {
                             // Each field is reversed before parsing. A non-numeric field makes
-                            // int.Parse throw, which ends the pass with only sErrorMessage set.
+                            // int.Parse throw, which ends the pass and clears the builder.
                             sResult = new string(value.ToCharArray().Reverse().ToArray());
                             if (sResult.Length > 0)
                             {
@@ -275,6 +277,7 @@ namespace RalleNia
             catch (Exception ex)
             {
                 sErrorMessage = ex.Message.ToString();
+                str_builder.Clear(); // 丢弃无法解析的数据,下次重新累积
             }
         }
 

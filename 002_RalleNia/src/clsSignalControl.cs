@@ -45,6 +45,7 @@ namespace RalleNia
             m_SpCom.BaudRate = FrmMain.sysconfig.singalControlPortCfg.SingalControlBaudRate;
             m_SpCom.DataBits = (FrmMain.sysconfig.singalControlPortCfg.SingalControlDataBits == 1) ? 8 : 7;
             m_SpCom.Parity = (Parity)FrmMain.sysconfig.singalControlPortCfg.SingalControlParity;
+            m_SpCom.Encoding = Encoding.GetEncoding(28591); // Latin-1: one character per byte, 0x80-0xFF included
             try
             {
                 m_SpCom.Open();
@@ -141,7 +142,7 @@ namespace RalleNia
             // read.
             Thread.Sleep(FrmMain.sysconfig.singalControlPortCfg.SingalControlStableTime);
             sReceive = m_SpCom.ReadExisting();
-            byte[] aReceive = Encoding.ASCII.GetBytes(sReceive);
+            byte[] aReceive = m_SpCom.Encoding.GetBytes(sReceive);
             // Only a reply of exactly 6 characters is handled; anything else is drained and
             // ignored.
             if (aReceive.Length != 6)

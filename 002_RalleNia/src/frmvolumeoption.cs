@@ -92,10 +92,11 @@ namespace RalleNia
 
         private void btnVolumeOK_Click(object sender, EventArgs e)
         {
-            // The result of the save is not checked, so the form closes even after an error
-            // message.
-            SaveVolumeConfig();
-            this.Close();
+            // The form stays open after an error message, so the entry can be corrected.
+            if (SaveVolumeConfig())
+            {
+                this.Close();
+            }
         }
 
         /// <summary>

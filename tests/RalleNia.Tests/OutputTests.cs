@@ -95,6 +95,24 @@ namespace RalleNia.Tests
         }
 
         [Fact]
+        public void AbsentOutputPortIsReportedAndMeasuringGoesOn()
+        {
+            FrmMain main = Ui.StartMain();
+            sysconfig.pickupConfig.AutoSend = 1;
+            sysconfig.assistantCfg.CloseVoice = 1;
+            sysconfig.assistantCfg.UartBindOutput = 1;
+            sysconfig.outputPortCfg.OutputSerialPortName = Proc.At("absent");
+            FrmVolumeMeasure vol = Ui.OpenVolume(main, "ShiYin");
+            Ui.Barcode(main, "BC2");
+            Assert.True(Ui.Pump(() => Ui.Sizes(vol)[3] == "9333000"));
+            Ui.Scene("500 300 200 0");
+            Ui.Barcode(main, "BC3");
+            Assert.True(Ui.Pump(() => Ui.Sizes(vol)[3] == "30000000"));
+            Assert.Equal("请检查输出串口是否正常连接\n", Ui.Messages.Single());
+            Ui.Close(main);
+        }
+
+        [Fact]
         public void AppWindowGetsTheMeasurementAsCopyData()
         {
             using (Proc app = Proc.Window("App"))

@@ -99,6 +99,22 @@ namespace RalleNia.Tests
             }
         }
 
+        /// <summary>PortDataReceived keeps the next-to-last of the readings between '+', once there are three.</summary>
+        [Fact]
+        public void ReceivedReadingsGiveTheNextToLast()
+        {
+            using (Proc scale = new Proc("socat", $"-u STDIN pty,raw,echo=0,link={Proc.At("rule")}", Proc.At("rule")))
+            {
+                sysconfig.serialPortCfg = new clsApp.SerialPortConfig { SerPortName = Proc.At("rule"), SerBaudRate = 9600, SerStop = 1 };
+                clsSerPort port = new clsSerPort();
+                scale.Write("+001200+001250+001300");
+                Ui.Pump(() => port.PortAvailableData() == 21);
+                port.PortDataReceived(clsSerPort.tag_Scale_Brand.Scale_YaoHua);
+                Assert.Equal(1250, port.average);
+                port.ClosePort();
+            }
+        }
+
         /// <summary>Fields between '=' count at WeightLen - 1 characters, reversed with IsReversal "1"; stable when the
         /// last StableSampleCount (5) spread within StablePrecision, as (max + min) / 2.</summary>
         [Theory]

@@ -118,11 +118,18 @@ namespace RalleNia.Tests
             Assert.Equal(2, Ui.Messages.Count);
             Assert.NotEqual("保存成功!", Ui.Messages[1]);
             Assert.Equal("10", Ui.Saved("LeastHeight"));
+            Assert.True(option.Visible);    // stays open to correct the entry
+            Ui.Get<TextBox>(option, "txtLeastHeight").Text = "12";
+            Ui.Call(option, "btnVolumeOK_Click", null, EventArgs.Empty);
+            Assert.Equal("12", Ui.Saved("LeastHeight"));
+            Assert.False(option.Visible);
             Ui.Close(main);
         }
 
-        [Fact]
-        public void ColourPictureWithWatermarkAndRecordRowAreSaved()
+        [Theory]
+        [InlineData("ShiYin", 1280, 960)]
+        [InlineData("Doki", 640, 480)]
+        public void ColourPictureWithWatermarkAndRecordRowAreSaved(string device, int width, int height)
         {
             FrmMain main = Ui.StartMain();
             string folder = Path.GetFullPath("volume-images") + Path.DirectorySeparatorChar;
@@ -134,15 +141,15 @@ namespace RalleNia.Tests
             FrmMain.sysconfig.volumeConfig.VolumeDepth = 0;
             FrmMain.sysconfig.volumeConfig.VolumeColor = 1;
             Ui.Scene("600 400 300 0");
-            FrmVolumeMeasure volume = Ui.OpenVolume(main, "ShiYin");
+            FrmVolumeMeasure volume = Ui.OpenVolume(main, device);
             Ui.Barcode(main, "SF1001");
             string day = folder + DateTime.Now.ToString("yyyy-MM-dd") + Path.DirectorySeparatorChar;
             Assert.True(Ui.Pump(() => File.Exists(day + "包裹记录.xlsx")));
             using (Bitmap picture = new Bitmap(day + "SF1001.jpg"))
             {
-                Assert.Equal(new Size(1280, 960), picture.Size);
-                Assert.True(picture.GetPixel(640, 480).R > 150);          // the box, lighter than the floor
-                Assert.Contains(Enumerable.Range(10, 300), x => picture.GetPixel(x, 765).R > 200 && picture.GetPixel(x, 765).G < 100); // red watermark
+                Assert.Equal(new Size(width, height), picture.Size);
+                Assert.True(picture.GetPixel(width / 2, height / 2).R > 150);          // the box, lighter than the floor
+                if (height > 765) Assert.Contains(Enumerable.Range(10, 300), x => picture.GetPixel(x, 765).R > 200 && picture.GetPixel(x, 765).G < 100); // red watermark
             }
             using (FileStream fs = File.OpenRead(day + "包裹记录.xlsx"))
             {
