@@ -1610,7 +1610,8 @@ namespace RalleNia
                 Monitor.Enter(lockObj = this.objUpdateUI, ref bLockTaken);
                 lines.Clear();
 
-                if (1 == FrmMain.sysconfig.volumeConfig.VolumeColor)
+                // Only the ShiYin colour view is 1280 wide; Core and Doki corners are in 640x480.
+                if (1 == FrmMain.sysconfig.volumeConfig.VolumeColor && FrmMain.sysconfig.pickupConfig.VolumeDevice.Contains("ShiYin"))
                 {
                     dZoomCoffe = (double)pbVolumeView.Width / iColorWidth;
                 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Drawing;
 using System.IO;
@@ -145,6 +146,7 @@ namespace RalleNia.Tests
             Ui.Barcode(main, "SF1001");
             string day = folder + DateTime.Now.ToString("yyyy-MM-dd") + Path.DirectorySeparatorChar;
             Assert.True(Ui.Pump(() => File.Exists(day + "包裹记录.xlsx")));
+            Assert.InRange(Ui.Get<List<FrmVolumeMeasure.Line>>(volume, "lines").Average(l => l.StartPoint.X), 200, 280); // around the box, mid-view
             using (Bitmap picture = new Bitmap(day + "SF1001.jpg"))
             {
                 Assert.Equal(new Size(width, height), picture.Size);
