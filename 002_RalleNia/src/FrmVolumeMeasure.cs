@@ -868,12 +868,12 @@ namespace RalleNia
                 Font f = new Font("Arial", 30, FontStyle.Bold, GraphicsUnit.Pixel);
                 //水印位置
                 Color cStr = Color.FromArgb(255, 255, 0, 0);
-                // These text rows at y = 750 to 900 in 50-pixel steps fit only an image at least
-                // about 930 pixels high, such as the 1280x960 colour frame.
-                Point point = new Point(10, 750);
-                Point point1 = new Point(10, 800);
-                Point point2 = new Point(10, 850);
-                Point point3 = new Point(10, 900);
+                // The four text rows in 50-pixel steps end 30 pixels above the bottom: at y = 750
+                // to 900 on the 1280x960 colour frame, 270 to 420 on a 640x480 one.
+                Point point = new Point(10, Image.Height - 210);
+                Point point1 = new Point(10, Image.Height - 160);
+                Point point2 = new Point(10, Image.Height - 110);
+                Point point3 = new Point(10, Image.Height - 60);
 
                 SolidBrush br = new SolidBrush(cStr);
                 Graphics g = Graphics.FromImage(Image);

@@ -151,7 +151,7 @@ namespace RalleNia.Tests
             {
                 Assert.Equal(new Size(width, height), picture.Size);
                 Assert.True(picture.GetPixel(width / 2, height / 2).R > 150);          // the box, lighter than the floor
-                if (height > 765) Assert.Contains(Enumerable.Range(10, 300), x => picture.GetPixel(x, 765).R > 200 && picture.GetPixel(x, 765).G < 100); // red watermark
+                Assert.Contains(Enumerable.Range(10, 300), x => picture.GetPixel(x, height - 195).R > 200 && picture.GetPixel(x, height - 195).G < 100); // red watermark
             }
             using (FileStream fs = File.OpenRead(day + "包裹记录.xlsx"))
             {
