@@ -99,16 +99,25 @@ namespace RalleNia.Tests
             }
         }
 
+        /// <summary>socat writing to the pty "rule"; Fed opens a scale port on it once the frames are buffered there.</summary>
+        static Proc Feeder() { return new Proc("socat", $"-u STDIN pty,raw,echo=0,link={Proc.At("rule")}", Proc.At("rule")); }
+
+        static clsSerPort Fed(Proc feeder, string frames)
+        {
+            sysconfig.serialPortCfg = new clsApp.SerialPortConfig { SerPortName = Proc.At("rule"), SerBaudRate = 9600, SerStop = 1 };
+            clsSerPort port = new clsSerPort();
+            feeder.Write(frames);
+            Ui.Pump(() => port.PortAvailableData() == frames.Length);
+            return port;
+        }
+
         /// <summary>PortDataReceived keeps the next-to-last of the readings between '+', once there are three.</summary>
         [Fact]
         public void ReceivedReadingsGiveTheNextToLast()
         {
-            using (Proc scale = new Proc("socat", $"-u STDIN pty,raw,echo=0,link={Proc.At("rule")}", Proc.At("rule")))
+            using (Proc scale = Feeder())
             {
-                sysconfig.serialPortCfg = new clsApp.SerialPortConfig { SerPortName = Proc.At("rule"), SerBaudRate = 9600, SerStop = 1 };
-                clsSerPort port = new clsSerPort();
-                scale.Write("+001200+001250+001300");
-                Ui.Pump(() => port.PortAvailableData() == 21);
+                clsSerPort port = Fed(scale, "+001200+001250+001300");
                 port.PortDataReceived(clsSerPort.tag_Scale_Brand.Scale_YaoHua);
                 Assert.Equal(1250, port.average);
                 port.ClosePort();
@@ -126,14 +135,11 @@ namespace RalleNia.Tests
         [InlineData("=001.25=001.25=001.25=001.25=001.25", "0", 7, 0.01, 1.25)]
         public void StableWeightRules(string frames, string reversal, int weightLen, double precision, double? stable)
         {
-            using (Proc scale = new Proc("socat", $"-u STDIN pty,raw,echo=0,link={Proc.At("rule")}", Proc.At("rule")))
+            using (Proc scale = Feeder())
             {
-                sysconfig.serialPortCfg = new clsApp.SerialPortConfig { SerPortName = Proc.At("rule"), SerBaudRate = 9600, SerStop = 1 };
                 sysconfig.weightParaCfg = new clsApp.WeightParasConfig
                 { IDentifier = "=", WeightLen = weightLen, IsReversal = reversal, StableSampleCount = 5, StablePrecision = (float)precision };
-                clsSerPort port = new clsSerPort();
-                scale.Write(frames);
-                Ui.Pump(() => port.PortAvailableData() == frames.Length);
+                clsSerPort port = Fed(scale, frames);
                 port.readRealWeight(false);
                 float weight = 0;
                 Assert.Equal(stable.HasValue, port.readStableWeight(ref weight));
