@@ -6,12 +6,12 @@ set -e
 cd "$(dirname "$0")"
 root=$PWD
 dotnet build RalleNia.sln -nologo -v q
-out=$root/002_RalleNia/bin/Debug/net48
+out=$root/RalleNia/bin/Debug/net48
 export ALSA_CONFIG_PATH=$root/stubs/asound.conf
 export LD_PRELOAD=$out/libptyshim.so
 export USER32_WINDOWS=${USER32_WINDOWS:-/tmp/ralle-windows}
 mkdir -p "$USER32_WINDOWS"
-dotnet stubs/TdsServer/bin/Debug/net10.0/TdsServer.dll 002_RalleNia/schema.sql "$out/RalleNia.db" 1433 &
+dotnet stubs/TdsServer/bin/Debug/net10.0/TdsServer.dll RalleNia/schema.sql "$out/RalleNia.db" 1433 &
 tds=$!
 trap 'kill $tds 2>/dev/null' EXIT
 for i in $(seq 50); do (exec 3<>/dev/tcp/127.0.0.1/1433) 2>/dev/null && break; sleep 0.2; done

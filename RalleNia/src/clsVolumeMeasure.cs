@@ -8,7 +8,7 @@ namespace RalleNia
     /// P/Invoke bindings for the two native measuring libraries, all using the Cdecl calling
     /// convention.
     /// </summary>
-    class clsVolumeMeaure
+    class clsVolumeMeasure
     {
         /// <summary>
         /// MarshalAs I1 reads the native return value as a one-byte bool; without it the default

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Runtime.InteropServices;
 
-namespace vloume
+namespace Volume
 {
     /// <summary>
     /// Layout must match the native frame struct, since it is passed by ref to

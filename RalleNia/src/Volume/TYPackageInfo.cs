@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Runtime.InteropServices;
 
-namespace vloume
+namespace Volume
 {
     public struct TYPackageInfo
     {

@@ -1,4 +1,4 @@
-namespace vloume
+namespace Volume
 {
 #pragma warning disable 1591
     public enum TY_PM_TYPE

@@ -1,4 +1,4 @@
-namespace vloume
+namespace Volume
 {
     /// <summary>
     /// Holds no members, so nothing in this file reaches the native library.

@@ -1,13 +1,13 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace vloume
+namespace Volume
 {
     /// <summary>
     /// Every entry point returns an int status, read against TY_STATUS_LIST, where zero means
     /// success and negatives are errors.
     /// </summary>
-    public class CTyvloume
+    public class CTyVolume
     {
         [DllImport("PackageMeasure.dll", CallingConvention = CallingConvention.StdCall)]
         public static extern int TYVolumeSystemInit(Boolean grabDepthImage, Boolean grabColorImage);

@@ -10,7 +10,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using System.Configuration;
-using vloume;
+using Volume;
 
 namespace RalleNia
 {
@@ -148,15 +148,15 @@ namespace RalleNia
                     // Nothing is released when initialisation did not succeed.
                     if (FrmMain.sysconfig.pickupConfig.VolumeDevice.Contains("Core"))
                     {
-                        clsVolumeMeaure.VolumeSystemFinalize();
+                        clsVolumeMeasure.VolumeSystemFinalize();
                     }
                     else if (FrmMain.sysconfig.pickupConfig.VolumeDevice.Contains("Doki"))
                     {
-                        clsVolumeMeaure.DimensionSDK_Close();
+                        clsVolumeMeasure.DimensionSDK_Close();
                     }
                     else if (FrmMain.sysconfig.pickupConfig.VolumeDevice.Contains("ShiYin"))
                     {
-                        CTyvloume.TYVolumeSystemDeinit();
+                        CTyVolume.TYVolumeSystemDeinit();
                     }
                 }
             }
@@ -259,7 +259,7 @@ namespace RalleNia
                     // The first argument is the same as in InitShiYinMeasureSystem; the second is
                     // true here to force a fresh initialisation. The SDK properties are written
                     // only after a 0 result.
-                    result = CTyvloume.TYVolumeSystemInit(true, true);    //强制重初始化
+                    result = CTyVolume.TYVolumeSystemInit(true, true);    //强制重初始化
                     if(result == 0)
                     {
                         initVolumeParameters();
@@ -316,7 +316,7 @@ namespace RalleNia
             bool result = false;
             try
             {
-                if (CTyvloume.TYVolumeSystemInit(true, false) != 0) // 0：表示SDK初始化成功
+                if (CTyVolume.TYVolumeSystemInit(true, false) != 0) // 0：表示SDK初始化成功
                 {
                     MsgBox.Show(Properties.Resources.INITVOLUME_FAILED, Properties.Resources.POPUP_HINT);
                     return result;
@@ -342,7 +342,7 @@ namespace RalleNia
             try
             {
                 //获取版本号
-                regionSize = clsVolumeMeaure.DimensionSDK_Reversion(letypeVersion);
+                regionSize = clsVolumeMeasure.DimensionSDK_Reversion(letypeVersion);
                 // The Doki SDK calls signal success with 1.
                 if (regionSize != 1)
                 {
@@ -353,14 +353,14 @@ namespace RalleNia
                 string strLetypeVersion = Encoding.Default.GetString(letypeVersion);
 
                 //3.2打开2个相机
-                regionSize = clsVolumeMeaure.DimensionSDK_Open();
+                regionSize = clsVolumeMeasure.DimensionSDK_Open();
                 if (regionSize != 1)
                 {
                     MsgBox.Show(Properties.Resources.INITVOLUME_FAILED, Properties.Resources.POPUP_HINT);
                     return result;
                 }
                 //3.3维示系调（无需每次调用）
-                bool bCalibrateR = clsVolumeMeaure.DimensionSDK_CalibrateSystem(FrmMain.sysconfig.volumeConfig.PlaneX, FrmMain.sysconfig.volumeConfig.PlaneY,
+                bool bCalibrateR = clsVolumeMeasure.DimensionSDK_CalibrateSystem(FrmMain.sysconfig.volumeConfig.PlaneX, FrmMain.sysconfig.volumeConfig.PlaneY,
                     FrmMain.sysconfig.volumeConfig.PlaneW, FrmMain.sysconfig.volumeConfig.PlaneH, false);
                 if (!bCalibrateR)
                 {
@@ -386,19 +386,19 @@ namespace RalleNia
             {
                 // The Core path stops at the first failed step: authorisation, then
                 // initialisation, then calibration.
-                if (!clsVolumeMeaure.IdentityCheckAPI())
+                if (!clsVolumeMeasure.IdentityCheckAPI())
                 {
                     MsgBox.Show(Properties.Resources.AUTHORIZATION_FAILED, Properties.Resources.POPUP_HINT);
                     return result;
                 }
 
-                if (!clsVolumeMeaure.InitVolumeSystem())
+                if (!clsVolumeMeasure.InitVolumeSystem())
                 {
                     MsgBox.Show(Properties.Resources.INITVOLUME_FAILED, Properties.Resources.POPUP_HINT);
                     return result;
                 }
 
-                if (!clsVolumeMeaure.CalibrateVolumeSystem(FrmMain.sysconfig.volumeConfig.PlaneX, FrmMain.sysconfig.volumeConfig.PlaneY, FrmMain.sysconfig.volumeConfig.PlaneW, FrmMain.sysconfig.volumeConfig.PlaneH, false))
+                if (!clsVolumeMeasure.CalibrateVolumeSystem(FrmMain.sysconfig.volumeConfig.PlaneX, FrmMain.sysconfig.volumeConfig.PlaneY, FrmMain.sysconfig.volumeConfig.PlaneW, FrmMain.sysconfig.volumeConfig.PlaneH, false))
                 {
                     MsgBox.Show(Properties.Resources.CALIBRATION_FAILED, Properties.Resources.POPUP_HINT);
                     return result;
@@ -455,7 +455,7 @@ namespace RalleNia
         {
             bool bSingleTrigger = false;
             int iRetDk = 0;
-            vloume.TY_FRAME_DATA pFrame = new TY_FRAME_DATA();
+            Volume.TY_FRAME_DATA pFrame = new TY_FRAME_DATA();
             IntPtr pImage = IntPtr.Zero;
             // Doki results come back through getDimensionParameters, so its fields start at zero
             // before the first DimensionSDK_Run.
@@ -470,7 +470,7 @@ namespace RalleNia
                 if(FrmMain.sysconfig.pickupConfig.VolumeDevice.Contains("Core"))
                 {
                     #region 3D体积测量-Core相机 
-                    bSingleTrigger = clsVolumeMeaure.GetVolumeImage(ptrImage);
+                    bSingleTrigger = clsVolumeMeasure.GetVolumeImage(ptrImage);
                     #endregion
                 }
                 else if (FrmMain.sysconfig.pickupConfig.VolumeDevice.Contains("Doki"))
@@ -479,7 +479,7 @@ namespace RalleNia
                     // The return value is read as follows: below 0 means no frame; 1 means a frame
                     // (and dimensions) were produced. Any other value leaves bSingleTrigger as it
                     // was on the previous pass.
-                    iRetDk = clsVolumeMeaure.DimensionSDK_Run(ref getDimensionParameters, ptrImage);
+                    iRetDk = clsVolumeMeasure.DimensionSDK_Run(ref getDimensionParameters, ptrImage);
                     if (iRetDk < 0)
                     {
                         bSingleTrigger = false;
@@ -499,7 +499,7 @@ namespace RalleNia
                     pFrame.bufferSize = iWidth * iHeight * 2 + iColorWidth * iColorHeight * iChannel; // 深度图 + 彩色图
                     pImage = Marshal.AllocHGlobal(pFrame.bufferSize);
                     pFrame.userBuffer = pImage;
-                    iRetDk = CTyvloume.TYVolumeSystemGetImage(ref pFrame, 100);
+                    iRetDk = CTyVolume.TYVolumeSystemGetImage(ref pFrame, 100);
                     if (iRetDk != 0)
                     {
                         bSingleTrigger = false;
@@ -607,7 +607,7 @@ namespace RalleNia
                                 // TYVolumeSystemCalib returns 0.
                                 this.Invoke(new EventHandler(delegate
                                 {
-                                    int rt = CTyvloume.TYVolumeSystemCalib();
+                                    int rt = CTyVolume.TYVolumeSystemCalib();
                                     if (rt == 0)
                                     {
                                         SavePlaneParameters();
@@ -981,7 +981,7 @@ namespace RalleNia
             if (FrmMain.sysconfig.pickupConfig.VolumeDevice.Contains("Core"))
             {
                 #region 计算长宽高
-                bSingleTrigger = clsVolumeMeaure.ProcessAPI();
+                bSingleTrigger = clsVolumeMeasure.ProcessAPI();
                 if(!bSingleTrigger)
                 {
                     iPackageInfo[0] = 0;
@@ -990,16 +990,16 @@ namespace RalleNia
                 }
                 else
                 {
-                    iPackageInfo[0] = clsVolumeMeaure.GetLengthAPI();
-                    iPackageInfo[1] = clsVolumeMeaure.GetWidthAPI();
-                    iPackageInfo[2] = clsVolumeMeaure.GetHeightAPI();
+                    iPackageInfo[0] = clsVolumeMeasure.GetLengthAPI();
+                    iPackageInfo[1] = clsVolumeMeasure.GetWidthAPI();
+                    iPackageInfo[2] = clsVolumeMeasure.GetHeightAPI();
                 }
                 #endregion
             }
             else if (FrmMain.sysconfig.pickupConfig.VolumeDevice.Contains("ShiYin"))
             {
-                vloume.TYPackageInfo pkgInfo = new TYPackageInfo();
-                int iRt = CTyvloume.TYVolumeSystemGetVolume(ref pkgInfo);
+                Volume.TYPackageInfo pkgInfo = new TYPackageInfo();
+                int iRt = CTyVolume.TYVolumeSystemGetVolume(ref pkgInfo);
                 // Both -1 and 0 from TYVolumeSystemGetVolume are treated as a result. The raw
                 // sizes are scaled by the per-axis calibration factors and truncated; for example,
                 // 402 * 0.995 = 399.99 gives 399.
@@ -1069,7 +1069,7 @@ namespace RalleNia
                 // A new DimensionSDK_Run is issued here instead of reusing the worker's last
                 // result. The method returns without showing anything if the SDK fails or any
                 // dimension is zero, and the labels stay at "--".
-                iRetDk = clsVolumeMeaure.DimensionSDK_Run(ref getDimensionParameters, ptrImage);
+                iRetDk = clsVolumeMeasure.DimensionSDK_Run(ref getDimensionParameters, ptrImage);
                 if (iRetDk < 0)
                 {
                     return;
@@ -1391,11 +1391,11 @@ namespace RalleNia
 
                 if (FrmMain.sysconfig.pickupConfig.VolumeDevice.Contains("Doki"))
                 {
-                    result = clsVolumeMeaure.DimensionSDK_CalibrateSystem(safeRectangle.X, safeRectangle.Y, safeRectangle.Width, safeRectangle.Height, true);
+                    result = clsVolumeMeasure.DimensionSDK_CalibrateSystem(safeRectangle.X, safeRectangle.Y, safeRectangle.Width, safeRectangle.Height, true);
                 }
                 else if (FrmMain.sysconfig.pickupConfig.VolumeDevice.Contains("Core"))
                 {
-                    result = clsVolumeMeaure.CalibrateVolumeSystem(safeRectangle.X, safeRectangle.Y, safeRectangle.Width, safeRectangle.Height, true);
+                    result = clsVolumeMeasure.CalibrateVolumeSystem(safeRectangle.X, safeRectangle.Y, safeRectangle.Width, safeRectangle.Height, true);
                 }
                 else if (FrmMain.sysconfig.pickupConfig.VolumeDevice.Contains("ShiYin"))
                 {
@@ -1455,8 +1455,8 @@ namespace RalleNia
             int iSafeRectSize = Marshal.SizeOf(safeRect);
             intPtrsafeRect = Marshal.AllocHGlobal(iSafeRectSize);
             Marshal.StructureToPtr(safeRect, intPtrsafeRect, true);
-            CTyvloume.TYVolumeSystemWriteProperty(TY_PM_TYPE.ID_PM_int4_DEPTH_ROI, intPtrbgRect, iRectSize);
-            CTyvloume.TYVolumeSystemWriteProperty(TY_PM_TYPE.ID_PM_int4_SAFE_RECT, intPtrsafeRect, iSafeRectSize);
+            CTyVolume.TYVolumeSystemWriteProperty(TY_PM_TYPE.ID_PM_int4_DEPTH_ROI, intPtrbgRect, iRectSize);
+            CTyVolume.TYVolumeSystemWriteProperty(TY_PM_TYPE.ID_PM_int4_SAFE_RECT, intPtrsafeRect, iSafeRectSize);
             Marshal.FreeHGlobal(intPtrbgRect);
             Marshal.FreeHGlobal(intPtrsafeRect);
         }
@@ -1484,19 +1484,19 @@ namespace RalleNia
             {
                 // enableColor true=彩色 false=深度
                 Marshal.WriteInt32(intPtrData, FrmMain.sysconfig.volumeConfig.EnableColor);
-                CTyvloume.TYVolumeSystemWriteProperty(TY_PM_TYPE.ID_PM_bool_ENABLE_COLOR, intPtrData, 4);
+                CTyVolume.TYVolumeSystemWriteProperty(TY_PM_TYPE.ID_PM_bool_ENABLE_COLOR, intPtrData, 4);
                 // TY_PM_THIN_THRESHOLD
                 Marshal.WriteInt32(intPtrData, FrmMain.sysconfig.volumeConfig.ThinThreshold);
-                CTyvloume.TYVolumeSystemWriteProperty(TY_PM_TYPE.ID_PM_int_THIN_THRED, intPtrData, 4);
+                CTyVolume.TYVolumeSystemWriteProperty(TY_PM_TYPE.ID_PM_int_THIN_THRED, intPtrData, 4);
                 // 设置工作模式
                 Marshal.WriteInt32(intPtrData, FrmMain.sysconfig.volumeConfig.AlwaysBox);
-                CTyvloume.TYVolumeSystemWriteProperty(TY_PM_TYPE.ID_PM_bool_ALWAYS_BOX, intPtrData, 4);
+                CTyVolume.TYVolumeSystemWriteProperty(TY_PM_TYPE.ID_PM_bool_ALWAYS_BOX, intPtrData, 4);
                 // TY_PM_RECALIB
                 Marshal.WriteInt32(intPtrData, FrmMain.sysconfig.volumeConfig.RedoUnblankIrReg);
-                CTyvloume.TYVolumeSystemWriteProperty(TY_PM_TYPE.ID_PM_bool_REDO_UNBLANK_IRREG, intPtrData, 4);
+                CTyVolume.TYVolumeSystemWriteProperty(TY_PM_TYPE.ID_PM_bool_REDO_UNBLANK_IRREG, intPtrData, 4);
                 // TY_PM_OBJECT_LEAST_HEIGHT
                 Marshal.WriteInt32(intPtrData, FrmMain.sysconfig.volumeConfig.LeastHeight);
-                CTyvloume.TYVolumeSystemWriteProperty(TY_PM_TYPE.ID_PM_int_LEAST_HEIGHT, intPtrData, 4);
+                CTyVolume.TYVolumeSystemWriteProperty(TY_PM_TYPE.ID_PM_int_LEAST_HEIGHT, intPtrData, 4);
 
                 Marshal.FreeHGlobal(intPtrData);
             }
@@ -1622,11 +1622,11 @@ namespace RalleNia
                 
                 if (FrmMain.sysconfig.pickupConfig.VolumeDevice.Contains("Core"))
                 {
-                    clsVolumeMeaure.GetRectangleSignPoint(iObjectPoint);
+                    clsVolumeMeasure.GetRectangleSignPoint(iObjectPoint);
                 }
                 else if(FrmMain.sysconfig.pickupConfig.VolumeDevice.Contains("Doki"))
                 {
-                    clsVolumeMeaure.DimensionSDK_GetObjCoordinate(iObjectPoint);
+                    clsVolumeMeasure.DimensionSDK_GetObjCoordinate(iObjectPoint);
                 }
                
                 // The edges join corners 0-1, 1-2, 2-3 and 0-3, which closes the shape.
