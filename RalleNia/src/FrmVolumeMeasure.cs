@@ -53,7 +53,7 @@ namespace RalleNia
         Rectangle rectCali = new Rectangle();  //标定区域 
         #endregion
         int[] iPackageInfo;  //实时包裹信息  0-LWH 
-        double dZoomCoffe;  //缩放比例 
+        double dZoomCoef;  //缩放比例 
 
         bool bInit3D = false; //是否完成了初始化动作
 
@@ -112,12 +112,12 @@ namespace RalleNia
         /// <summary>
         /// 带参构造函数
         /// </summary>
-        /// <param name="from"></param>
-        public FrmVolumeMeasure(FrmMain from)
+        /// <param name="form"></param>
+        public FrmVolumeMeasure(FrmMain form)
             : base()
         {
             InitializeComponent();
-            _form = from;
+            _form = form;
         }
         #endregion
 
@@ -274,7 +274,7 @@ namespace RalleNia
 
             #endregion
 
-            // The order matters: markSafePlanePosition sets dZoomCoffe, which markCalibrationPlane
+            // The order matters: markSafePlanePosition sets dZoomCoef, which markCalibrationPlane
             // uses. The worker starts last so that its buffers exist before the first frame.
             if (bInit3D)
             {
@@ -337,24 +337,24 @@ namespace RalleNia
         private bool InitDokiMeasureSystem()
         {
             bool result = false;
-            int regionSize = 0;
-            byte[] letypeVersion = new byte[100];
+            int iRet = 0;
+            byte[] sdkVersion = new byte[100];
             try
             {
                 //获取版本号
-                regionSize = clsVolumeMeasure.DimensionSDK_Reversion(letypeVersion);
+                iRet = clsVolumeMeasure.DimensionSDK_Reversion(sdkVersion);
                 // The Doki SDK calls signal success with 1.
-                if (regionSize != 1)
+                if (iRet != 1)
                 {
                     MsgBox.Show(Properties.Resources.INITVOLUME_FAILED, Properties.Resources.POPUP_HINT);
                     return result;
                 }
                 //将字符数组转换成字符串
-                string strLetypeVersion = Encoding.Default.GetString(letypeVersion);
+                string strLetypeVersion = Encoding.Default.GetString(sdkVersion);
 
                 //3.2打开2个相机
-                regionSize = clsVolumeMeasure.DimensionSDK_Open();
-                if (regionSize != 1)
+                iRet = clsVolumeMeasure.DimensionSDK_Open();
+                if (iRet != 1)
                 {
                     MsgBox.Show(Properties.Resources.INITVOLUME_FAILED, Properties.Resources.POPUP_HINT);
                     return result;
@@ -598,7 +598,7 @@ namespace RalleNia
                         // the SDK is not grabbing while its properties change.
                         if(m_bSafePlane)
                         {
-                            setSafeAndBackgroudPlane();
+                            setSafeAndBackgroundPlane();
 
                             try
                             {
@@ -678,11 +678,11 @@ namespace RalleNia
         /// </summary>
         private void ConvertDepthFrame(short[] depthFrame, byte[] depthFrame32, int iWidth, int iHeight)
         {
-            // Despite the names, these are the element counts of the two buffers: width*height
-            // shorts and width*height*4 bytes. The loop stops at whichever runs out first.
-            int tooNearDepth = iWidth * iHeight;
-            int tooFarDepth = iWidth * iHeight * 4;
-            for (int i16 = 0, i32 = 0; i16 < tooNearDepth && i32 < tooFarDepth; i16++, i32 += 4)
+            // The element counts of the two buffers: width*height shorts and width*height*4
+            // bytes. The loop stops at whichever runs out first.
+            int depthCount = iWidth * iHeight;
+            int depth32Count = iWidth * iHeight * 4;
+            for (int i16 = 0, i32 = 0; i16 < depthCount && i32 < depth32Count; i16++, i32 += 4)
             {
                 int depth = depthFrame[i16] >> 3;
                 depthFrame32[i32 + 0] = (byte)depth;
@@ -816,7 +816,7 @@ namespace RalleNia
             try
             {
                 // The colour frame is copied out, since ptrImage is not pinned and the worker keeps refilling it.
-                Bitmap rbgBitmap = createBitmap24bppRgb(this.ptrImage, iW, iH);
+                Bitmap rgbBitmap = createBitmap24bppRgb(this.ptrImage, iW, iH);
                 ImageFormat imgFormat = ImageFormat.Jpeg;
                 string strImgSuffix = ".jpg";
                 // An unknown ImageFormat value keeps the JPEG default.
@@ -837,12 +837,12 @@ namespace RalleNia
                 }
                 if (1 == FrmMain.sysconfig.pickupConfig.ImageWaterMark)
                 {
-                    this.saveImageWithWaterMark(rbgBitmap, imgFormat, strPicPath + strImgSuffix);
+                    this.saveImageWithWaterMark(rgbBitmap, imgFormat, strPicPath + strImgSuffix);
                 }
                 else
                 {
-                    rbgBitmap.Save(strPicPath + strImgSuffix, imgFormat);
-                    rbgBitmap.Dispose();
+                    rgbBitmap.Save(strPicPath + strImgSuffix, imgFormat);
+                    rgbBitmap.Dispose();
                 }
             }
             catch (Exception ex)
@@ -889,15 +889,15 @@ namespace RalleNia
                 Image.Save(str, format);
                 str.Position = 0;
 
-                Image image5 = System.Drawing.Image.FromStream(str);
+                Image markedImage = System.Drawing.Image.FromStream(str);
                 Bitmap bitmap = new Bitmap(Image.Width, Image.Height, Image.PixelFormat);
                 Graphics g1 = Graphics.FromImage(bitmap);
-                g1.DrawImage(image5, new Point(0, 0));
+                g1.DrawImage(markedImage, new Point(0, 0));
                 bitmap.Save(destPath, format);
 
                 g1.Dispose();
                 bitmap.Dispose();
-                image5.Dispose();
+                markedImage.Dispose();
                 Image.Dispose();
                 str.Dispose();
                 f.Dispose();
@@ -1383,11 +1383,11 @@ namespace RalleNia
                 // coordinates. The factor is 640/480 = 1.333, so a box at x = 120 with width 240
                 // becomes x = 160 with width 320. This overwrites the view factor that
                 // markSafePlanePosition set.
-                dZoomCoffe = (double)iWidth / pbVolumeView.Width;
-                safeRectangle.X = (int)(rectCali.X * dZoomCoffe);
-                safeRectangle.Y = (int)(rectCali.Y * dZoomCoffe);
-                safeRectangle.Width = (int)(rectCali.Width * dZoomCoffe);
-                safeRectangle.Height = (int)(rectCali.Height * dZoomCoffe);
+                dZoomCoef = (double)iWidth / pbVolumeView.Width;
+                safeRectangle.X = (int)(rectCali.X * dZoomCoef);
+                safeRectangle.Y = (int)(rectCali.Y * dZoomCoef);
+                safeRectangle.Width = (int)(rectCali.Width * dZoomCoef);
+                safeRectangle.Height = (int)(rectCali.Height * dZoomCoef);
 
                 if (FrmMain.sysconfig.pickupConfig.VolumeDevice.Contains("Doki"))
                 {
@@ -1445,7 +1445,7 @@ namespace RalleNia
         /// 手动触发测量时不会调用测量函数
         /// 鼠标标注区域可能为其他颜色
         /// </summary>
-        private void setSafeAndBackgroudPlane()
+        private void setSafeAndBackgroundPlane()
         {
             bgRect = new Rectangle(FrmMain.sysconfig.volumeConfig.PlaneX, FrmMain.sysconfig.volumeConfig.PlaneY, FrmMain.sysconfig.volumeConfig.PlaneW, FrmMain.sysconfig.volumeConfig.PlaneH);
             safeRect = new Rectangle(FrmMain.sysconfig.volumeConfig.PlaneX, FrmMain.sysconfig.volumeConfig.PlaneY, FrmMain.sysconfig.volumeConfig.PlaneW, FrmMain.sysconfig.volumeConfig.PlaneH);
@@ -1467,10 +1467,10 @@ namespace RalleNia
         private void markCalibrationPlane()
         {
             blnDraws = true;
-            rectCali.X = (int)(FrmMain.sysconfig.volumeConfig.PlaneX * dZoomCoffe);
-            rectCali.Y = (int)(FrmMain.sysconfig.volumeConfig.PlaneY * dZoomCoffe);
-            rectCali.Width = (int)(FrmMain.sysconfig.volumeConfig.PlaneW * dZoomCoffe);
-            rectCali.Height = (int)(FrmMain.sysconfig.volumeConfig.PlaneH * dZoomCoffe);
+            rectCali.X = (int)(FrmMain.sysconfig.volumeConfig.PlaneX * dZoomCoef);
+            rectCali.Y = (int)(FrmMain.sysconfig.volumeConfig.PlaneY * dZoomCoef);
+            rectCali.Width = (int)(FrmMain.sysconfig.volumeConfig.PlaneW * dZoomCoef);
+            rectCali.Height = (int)(FrmMain.sysconfig.volumeConfig.PlaneH * dZoomCoef);
         }
 
         /// <summary>
@@ -1523,7 +1523,7 @@ namespace RalleNia
             {
                 Monitor.Enter(lockObj = this.objUpdateUI, ref bLockTaken);
                 safePlaneLines.Clear();
-                dZoomCoffe = (double)pbVolumeView.Width / iWidth;
+                dZoomCoef = (double)pbVolumeView.Width / iWidth;
                 if (FrmMain.sysconfig.pickupConfig.VolumeDevice.Contains("Core"))
                 {
                     iSafePosition[0] = 80;
@@ -1553,35 +1553,35 @@ namespace RalleNia
                 }
                 else if(FrmMain.sysconfig.pickupConfig.VolumeDevice.Contains("ShiYin"))
                 {
-                    setSafeAndBackgroudPlane();
+                    setSafeAndBackgroundPlane();
                     return;
                 }
 
-                startPoint.X = (int)(iSafePosition[0] * dZoomCoffe);
-                startPoint.Y = (int)(iSafePosition[1] * dZoomCoffe);
-                endPoint.X = (int)(iSafePosition[2] * dZoomCoffe);
-                endPoint.Y = (int)(iSafePosition[3] * dZoomCoffe);
+                startPoint.X = (int)(iSafePosition[0] * dZoomCoef);
+                startPoint.Y = (int)(iSafePosition[1] * dZoomCoef);
+                endPoint.X = (int)(iSafePosition[2] * dZoomCoef);
+                endPoint.Y = (int)(iSafePosition[3] * dZoomCoef);
                 drawingLine1 = new Line(startPoint);
                 drawingLine1.EndPoint = endPoint;
                 safePlaneLines.Add(drawingLine1);
-                startPoint.X = (int)(iSafePosition[2] * dZoomCoffe);
-                startPoint.Y = (int)(iSafePosition[3] * dZoomCoffe);
-                endPoint.X = (int)(iSafePosition[4] * dZoomCoffe);
-                endPoint.Y = (int)(iSafePosition[5] * dZoomCoffe);
+                startPoint.X = (int)(iSafePosition[2] * dZoomCoef);
+                startPoint.Y = (int)(iSafePosition[3] * dZoomCoef);
+                endPoint.X = (int)(iSafePosition[4] * dZoomCoef);
+                endPoint.Y = (int)(iSafePosition[5] * dZoomCoef);
                 drawingLine2 = new Line(startPoint);
                 drawingLine2.EndPoint = endPoint;
                 safePlaneLines.Add(drawingLine2);
-                startPoint.X = (int)(iSafePosition[4] * dZoomCoffe);
-                startPoint.Y = (int)(iSafePosition[5] * dZoomCoffe);
-                endPoint.X = (int)(iSafePosition[6] * dZoomCoffe);
-                endPoint.Y = (int)(iSafePosition[7] * dZoomCoffe);
+                startPoint.X = (int)(iSafePosition[4] * dZoomCoef);
+                startPoint.Y = (int)(iSafePosition[5] * dZoomCoef);
+                endPoint.X = (int)(iSafePosition[6] * dZoomCoef);
+                endPoint.Y = (int)(iSafePosition[7] * dZoomCoef);
                 drawingLine3 = new Line(startPoint);
                 drawingLine3.EndPoint = endPoint;
                 safePlaneLines.Add(drawingLine3);
-                startPoint.X = (int)(iSafePosition[0] * dZoomCoffe);
-                startPoint.Y = (int)(iSafePosition[1] * dZoomCoffe);
-                endPoint.X = (int)(iSafePosition[6] * dZoomCoffe);
-                endPoint.Y = (int)(iSafePosition[7] * dZoomCoffe);
+                startPoint.X = (int)(iSafePosition[0] * dZoomCoef);
+                startPoint.Y = (int)(iSafePosition[1] * dZoomCoef);
+                endPoint.X = (int)(iSafePosition[6] * dZoomCoef);
+                endPoint.Y = (int)(iSafePosition[7] * dZoomCoef);
                 drawingLine4 = new Line(startPoint);
                 drawingLine4.EndPoint = endPoint;
                 safePlaneLines.Add(drawingLine4);
@@ -1613,11 +1613,11 @@ namespace RalleNia
                 // Only the ShiYin colour view is 1280 wide; Core and Doki corners are in 640x480.
                 if (1 == FrmMain.sysconfig.volumeConfig.VolumeColor && FrmMain.sysconfig.pickupConfig.VolumeDevice.Contains("ShiYin"))
                 {
-                    dZoomCoffe = (double)pbVolumeView.Width / iColorWidth;
+                    dZoomCoef = (double)pbVolumeView.Width / iColorWidth;
                 }
                 else
                 {
-                    dZoomCoffe = (double)pbVolumeView.Width / iWidth;
+                    dZoomCoef = (double)pbVolumeView.Width / iWidth;
                 }
                 
                 if (FrmMain.sysconfig.pickupConfig.VolumeDevice.Contains("Core"))
@@ -1630,35 +1630,35 @@ namespace RalleNia
                 }
                
                 // The edges join corners 0-1, 1-2, 2-3 and 0-3, which closes the shape.
-                startPoint.X = (int)(iObjectPoint[0] * dZoomCoffe);
-                startPoint.Y = (int)(iObjectPoint[1] * dZoomCoffe);
-                endPoint.X = (int)(iObjectPoint[2] * dZoomCoffe);
-                endPoint.Y = (int)(iObjectPoint[3] * dZoomCoffe);
+                startPoint.X = (int)(iObjectPoint[0] * dZoomCoef);
+                startPoint.Y = (int)(iObjectPoint[1] * dZoomCoef);
+                endPoint.X = (int)(iObjectPoint[2] * dZoomCoef);
+                endPoint.Y = (int)(iObjectPoint[3] * dZoomCoef);
                 drawingLine1 = new Line(startPoint);
                 drawingLine1.EndPoint = endPoint;
                 lines.Add(drawingLine1);
 
-                startPoint.X = (int)(iObjectPoint[2] * dZoomCoffe);
-                startPoint.Y = (int)(iObjectPoint[3] * dZoomCoffe);
-                endPoint.X = (int)(iObjectPoint[4] * dZoomCoffe);
-                endPoint.Y = (int)(iObjectPoint[5] * dZoomCoffe);
+                startPoint.X = (int)(iObjectPoint[2] * dZoomCoef);
+                startPoint.Y = (int)(iObjectPoint[3] * dZoomCoef);
+                endPoint.X = (int)(iObjectPoint[4] * dZoomCoef);
+                endPoint.Y = (int)(iObjectPoint[5] * dZoomCoef);
                 drawingLine2 = new Line(startPoint);
                 drawingLine2.EndPoint = endPoint;
                 lines.Add(drawingLine2);
 
-                startPoint.X = (int)(iObjectPoint[4] * dZoomCoffe);
-                startPoint.Y = (int)(iObjectPoint[5] * dZoomCoffe);
-                endPoint.X = (int)(iObjectPoint[6] * dZoomCoffe);
-                endPoint.Y = (int)(iObjectPoint[7] * dZoomCoffe);
+                startPoint.X = (int)(iObjectPoint[4] * dZoomCoef);
+                startPoint.Y = (int)(iObjectPoint[5] * dZoomCoef);
+                endPoint.X = (int)(iObjectPoint[6] * dZoomCoef);
+                endPoint.Y = (int)(iObjectPoint[7] * dZoomCoef);
                 drawingLine3 = new Line(startPoint);
                 drawingLine3.EndPoint = endPoint;
                 lines.Add(drawingLine3);
 
 
-                startPoint.X = (int)(iObjectPoint[0] * dZoomCoffe);
-                startPoint.Y = (int)(iObjectPoint[1] * dZoomCoffe);
-                endPoint.X = (int)(iObjectPoint[6] * dZoomCoffe);
-                endPoint.Y = (int)(iObjectPoint[7] * dZoomCoffe);
+                startPoint.X = (int)(iObjectPoint[0] * dZoomCoef);
+                startPoint.Y = (int)(iObjectPoint[1] * dZoomCoef);
+                endPoint.X = (int)(iObjectPoint[6] * dZoomCoef);
+                endPoint.Y = (int)(iObjectPoint[7] * dZoomCoef);
                 drawingLine4 = new Line(startPoint);
                 drawingLine4.EndPoint = endPoint;
                 lines.Add(drawingLine4);
