@@ -721,54 +721,32 @@ namespace RalleNia
             //当blnDraws为True时进行绘图
             if (blnDraws == true && pbVolumeView.Image != null)
             {
-                bool lockTaken = false;
-                Image Img = null;  //Lock图像
-                try
+                // Paint locks on the image object while drawing the calibration rectangle.
+                lock (pbVolumeView.Image)  //Lock图像
                 {
-                    // Paint locks on the image object while drawing the calibration rectangle.
-                    Monitor.Enter(Img = pbVolumeView.Image, ref lockTaken);
-
                     if (rectCali.Width > 0 && rectCali.Height > 0)
                     {
                         e.Graphics.DrawRectangle(new Pen(Color.Green, 3), rectCali); //矩形区域
                     }
                 }
-                finally
-                {
-                    if (lockTaken)
-                    {
-                        Monitor.Exit(Img);
-                    }
-                }
             }
 
             //标注线条
-            bool locktk = false;
-            Object lockObj = new object();
-            Pen bluePen = new Pen(Color.Blue, 2), redPen = new Pen(Color.Red, 2);
-            try
+            using (Pen bluePen = new Pen(Color.Blue, 2), redPen = new Pen(Color.Red, 2))
             {
                 // lines and safePlaneLines are rebuilt under objUpdateUI by the marking methods,
                 // so painting takes the same lock to avoid enumerating a list while it is cleared.
-                Monitor.Enter(lockObj = this.objUpdateUI, ref locktk);
+                lock (objUpdateUI)
+                {
+                    foreach (var line in this.lines)
+                    {
+                        e.Graphics.DrawLine(bluePen, line.StartPoint, line.EndPoint);
+                    }
 
-                foreach (var line in this.lines)
-                {
-                    e.Graphics.DrawLine(bluePen, line.StartPoint, line.EndPoint);
-                }
-
-                foreach (var line in this.safePlaneLines)
-                {
-                    e.Graphics.DrawLine(redPen, line.StartPoint, line.EndPoint);
-                }
-            }
-            finally
-            {
-                bluePen.Dispose();
-                redPen.Dispose();
-                if (locktk)
-                {
-                    Monitor.Exit(lockObj = objUpdateUI);
+                    foreach (var line in this.safePlaneLines)
+                    {
+                        e.Graphics.DrawLine(redPen, line.StartPoint, line.EndPoint);
+                    }
                 }
             }
         }
@@ -962,19 +940,9 @@ namespace RalleNia
             }));
 
             #region 清空之前的标注
-            bool bLockTaken = false;
-            object lockObj = new object();
-            try
+            lock (objUpdateUI)
             {
-                Monitor.Enter(lockObj = this.objUpdateUI, ref bLockTaken);
                 lines.Clear();
-            }
-            finally
-            {
-                if (bLockTaken)
-                {
-                    Monitor.Exit(lockObj = objUpdateUI);
-                }
             }
             #endregion
 
@@ -1517,11 +1485,8 @@ namespace RalleNia
             Point endPoint = Point.Empty;
 
             int[] iSafePosition = new int[10];
-            bool bLockTaken = false;
-            object lockObj = new object();
-            try
+            lock (objUpdateUI)
             {
-                Monitor.Enter(lockObj = this.objUpdateUI, ref bLockTaken);
                 safePlaneLines.Clear();
                 dZoomCoef = (double)pbVolumeView.Width / iWidth;
                 if (FrmMain.sysconfig.pickupConfig.VolumeDevice.Contains("Core"))
@@ -1586,13 +1551,6 @@ namespace RalleNia
                 drawingLine4.EndPoint = endPoint;
                 safePlaneLines.Add(drawingLine4);
             }
-            finally
-            {
-                if (bLockTaken)
-                {
-                    Monitor.Exit(lockObj = objUpdateUI);
-                }
-            }
         }
 
         /// <summary>
@@ -1603,11 +1561,8 @@ namespace RalleNia
             Point startPoint = Point.Empty;
             Point endPoint = Point.Empty;
 
-            bool bLockTaken = false;
-            object lockObj = new object();
-            try
+            lock (objUpdateUI)
             {
-                Monitor.Enter(lockObj = this.objUpdateUI, ref bLockTaken);
                 lines.Clear();
 
                 // Only the ShiYin colour view is 1280 wide; Core and Doki corners are in 640x480.
@@ -1663,13 +1618,6 @@ namespace RalleNia
                 drawingLine4.EndPoint = endPoint;
                 lines.Add(drawingLine4);
             }
-            finally
-            {
-                if (bLockTaken)
-                {
-                    Monitor.Exit(lockObj = objUpdateUI);
-                }
-            }
         }
         #endregion
         #endregion
@@ -1690,19 +1638,9 @@ namespace RalleNia
         /// </summary>
         public void clearObjectMarker()
         {
-            bool bLockTaken = false;
-            object lockObj = new object();
-            try
+            lock (objUpdateUI)
             {
-                Monitor.Enter(lockObj = this.objUpdateUI, ref bLockTaken);
                 lines.Clear();
-            }
-            finally
-            {
-                if (bLockTaken)
-                {
-                    Monitor.Exit(lockObj = objUpdateUI);
-                }
             }
         }
         #endregion
