@@ -255,11 +255,10 @@ namespace RalleNia
                 try
                 {
                     // 初始化3D体积测量系统
-                    int result = -1;
                     // The first argument is the same as in InitShiYinMeasureSystem; the second is
                     // true here to force a fresh initialisation. The SDK properties are written
                     // only after a 0 result.
-                    result = CTyVolume.TYVolumeSystemInit(true, true);    //强制重初始化
+                    int result = CTyVolume.TYVolumeSystemInit(true, true);    //强制重初始化
                     if(result == 0)
                     {
                         initVolumeParameters();
@@ -313,19 +312,18 @@ namespace RalleNia
         /// <returns></returns>
         private bool InitShiYinMeasureSystem()
         {
-            bool result = false;
             try
             {
                 if (CTyVolume.TYVolumeSystemInit(true, false) != 0) // 0：表示SDK初始化成功
                 {
                     MsgBox.Show(Properties.Resources.INITVOLUME_FAILED, Properties.Resources.POPUP_HINT);
-                    return result;
+                    return false;
                 }
             }
             catch (Exception ex)
             {
                 MsgBox.Show(ex.Message, Properties.Resources.POPUP_HINT);
-                return result;
+                return false;
             }
             return true;
         }
@@ -336,7 +334,6 @@ namespace RalleNia
         /// <returns></returns>
         private bool InitDokiMeasureSystem()
         {
-            bool result = false;
             int iRet = 0;
             byte[] sdkVersion = new byte[100];
             try
@@ -347,19 +344,16 @@ namespace RalleNia
                 if (iRet != 1)
                 {
                     MsgBox.Show(Properties.Resources.INITVOLUME_FAILED, Properties.Resources.POPUP_HINT);
-                    return result;
+                    return false;
                 }
-                //将字符数组转换成字符串
-                string strLetypeVersion = Encoding.Default.GetString(sdkVersion);
-
-                //3.2打开2个相机
+                //打开2个相机
                 iRet = clsVolumeMeasure.DimensionSDK_Open();
                 if (iRet != 1)
                 {
                     MsgBox.Show(Properties.Resources.INITVOLUME_FAILED, Properties.Resources.POPUP_HINT);
-                    return result;
+                    return false;
                 }
-                //3.3维示系调（无需每次调用）
+                //维示系调（无需每次调用）
                 bool bCalibrateR = clsVolumeMeasure.DimensionSDK_CalibrateSystem(FrmMain.sysconfig.volumeConfig.PlaneX, FrmMain.sysconfig.volumeConfig.PlaneY,
                     FrmMain.sysconfig.volumeConfig.PlaneW, FrmMain.sysconfig.volumeConfig.PlaneH, false);
                 if (!bCalibrateR)
@@ -370,7 +364,7 @@ namespace RalleNia
             catch (Exception ex)
             {
                 MsgBox.Show(ex.Message, Properties.Resources.POPUP_HINT);
-                return result;
+                return false;
             }
             return true;
         }
@@ -381,7 +375,6 @@ namespace RalleNia
         /// <returns></returns>
         private bool Init3DMeasureSystem()
         {
-            bool result = false;
             try
             {
                 // The Core path stops at the first failed step: authorisation, then
@@ -389,29 +382,29 @@ namespace RalleNia
                 if (!clsVolumeMeasure.IdentityCheckAPI())
                 {
                     MsgBox.Show(Properties.Resources.AUTHORIZATION_FAILED, Properties.Resources.POPUP_HINT);
-                    return result;
+                    return false;
                 }
 
                 if (!clsVolumeMeasure.InitVolumeSystem())
                 {
                     MsgBox.Show(Properties.Resources.INITVOLUME_FAILED, Properties.Resources.POPUP_HINT);
-                    return result;
+                    return false;
                 }
 
                 if (!clsVolumeMeasure.CalibrateVolumeSystem(FrmMain.sysconfig.volumeConfig.PlaneX, FrmMain.sysconfig.volumeConfig.PlaneY, FrmMain.sysconfig.volumeConfig.PlaneW, FrmMain.sysconfig.volumeConfig.PlaneH, false))
                 {
                     MsgBox.Show(Properties.Resources.CALIBRATION_FAILED, Properties.Resources.POPUP_HINT);
-                    return result;
+                    return false;
                 }
             }
             catch (Exception ex)
             {
                 MsgBox.Show(ex.Message, Properties.Resources.POPUP_HINT);
-                return result;
+                return false;
             }
             return true;
         }
-        #endregion----
+        #endregion
 
         #region 3D体积测量区域
         #region Worker Thread
@@ -455,7 +448,7 @@ namespace RalleNia
         {
             bool bSingleTrigger = false;
             int iRetDk = 0;
-            Volume.TY_FRAME_DATA pFrame = new TY_FRAME_DATA();
+            TY_FRAME_DATA pFrame = new TY_FRAME_DATA();
             IntPtr pImage = IntPtr.Zero;
             // Doki results come back through getDimensionParameters, so its fields start at zero
             // before the first DimensionSDK_Run.
@@ -530,7 +523,7 @@ namespace RalleNia
                                 short[] x2 = new short[pFrame.image[i].width * pFrame.image[i].height];
                                 Marshal.Copy(pFrame.image[i].buffer, x2, 0, x2.Length);
                                 ConvertDepthFrame(x2, depthFrame32, pFrame.image[i].width, pFrame.image[i].height);                        
-                                rgbImage_ShiYin = new Bitmap((int)pFrame.image[i].width, (int)pFrame.image[i].height, PixelFormat.Format32bppRgb);
+                                rgbImage_ShiYin = new Bitmap(pFrame.image[i].width, pFrame.image[i].height, PixelFormat.Format32bppRgb);
                                 BitmapData bitmapData = rgbImage_ShiYin.LockBits(
                                                     new Rectangle(0, 0, pFrame.image[i].width, pFrame.image[i].height),
                                                     ImageLockMode.WriteOnly, rgbImage_ShiYin.PixelFormat);
@@ -702,7 +695,7 @@ namespace RalleNia
 
         private void pbVolumeView_MouseMove(object sender, MouseEventArgs e)
         {
-            if (blnDraws == true)
+            if (blnDraws)
             {
                 if (e.Button != MouseButtons.Left)
                     return;
@@ -719,7 +712,7 @@ namespace RalleNia
         private void pbVolumeView_Paint(object sender, PaintEventArgs e)
         {
             //当blnDraws为True时进行绘图
-            if (blnDraws == true && pbVolumeView.Image != null)
+            if (blnDraws && pbVolumeView.Image != null)
             {
                 // Paint locks on the image object while drawing the calibration rectangle.
                 lock (pbVolumeView.Image)  //Lock图像
@@ -839,22 +832,20 @@ namespace RalleNia
         {
             try
             {
-                //源图片
-                System.Drawing.Image Image = srcImg;
-                Stream str = new System.IO.MemoryStream();
+                Stream str = new MemoryStream();
                 //水印字符串
                 Font f = new Font("Arial", 30, FontStyle.Bold, GraphicsUnit.Pixel);
                 //水印位置
                 Color cStr = Color.FromArgb(255, 255, 0, 0);
                 // The four text rows in 50-pixel steps end 30 pixels above the bottom: at y = 750
                 // to 900 on the 1280x960 colour frame, 270 to 420 on a 640x480 one.
-                Point point = new Point(10, Image.Height - 210);
-                Point point1 = new Point(10, Image.Height - 160);
-                Point point2 = new Point(10, Image.Height - 110);
-                Point point3 = new Point(10, Image.Height - 60);
+                Point point = new Point(10, srcImg.Height - 210);
+                Point point1 = new Point(10, srcImg.Height - 160);
+                Point point2 = new Point(10, srcImg.Height - 110);
+                Point point3 = new Point(10, srcImg.Height - 60);
 
                 SolidBrush br = new SolidBrush(cStr);
-                Graphics g = Graphics.FromImage(Image);
+                Graphics g = Graphics.FromImage(srcImg);
                 g.DrawString("日期：" + DateTime.Now.ToString("yyyy-MM-dd") + " " + DateTime.Now.ToString("HH:mm:ss"),
                     f, br, point);
                 g.DrawString("条码：" + strDecodeOut, f, br, point1);
@@ -864,11 +855,11 @@ namespace RalleNia
                 g.Dispose();
 
                 //将加水印后的图片保存到流中
-                Image.Save(str, format);
+                srcImg.Save(str, format);
                 str.Position = 0;
 
-                Image markedImage = System.Drawing.Image.FromStream(str);
-                Bitmap bitmap = new Bitmap(Image.Width, Image.Height, Image.PixelFormat);
+                Image markedImage = Image.FromStream(str);
+                Bitmap bitmap = new Bitmap(srcImg.Width, srcImg.Height, srcImg.PixelFormat);
                 Graphics g1 = Graphics.FromImage(bitmap);
                 g1.DrawImage(markedImage, new Point(0, 0));
                 bitmap.Save(destPath, format);
@@ -876,7 +867,7 @@ namespace RalleNia
                 g1.Dispose();
                 bitmap.Dispose();
                 markedImage.Dispose();
-                Image.Dispose();
+                srcImg.Dispose();
                 str.Dispose();
                 f.Dispose();
                 br.Dispose();
@@ -966,7 +957,7 @@ namespace RalleNia
             }
             else if (FrmMain.sysconfig.pickupConfig.VolumeDevice.Contains("ShiYin"))
             {
-                Volume.TYPackageInfo pkgInfo = new TYPackageInfo();
+                TYPackageInfo pkgInfo = new TYPackageInfo();
                 int iRt = CTyVolume.TYVolumeSystemGetVolume(ref pkgInfo);
                 // Both -1 and 0 from TYVolumeSystemGetVolume are treated as a result. The raw
                 // sizes are scaled by the per-axis calibration factors and truncated; for example,
@@ -1120,7 +1111,7 @@ namespace RalleNia
                     #endregion
 
                     #region 数据输出
-                    if (1 == FrmMain.sysconfig.assistantCfg.UartBindOutput) // 数据经串口输出至辅助终端 new
+                    if (1 == FrmMain.sysconfig.assistantCfg.UartBindOutput) // 数据经串口输出至辅助终端
                     {
                         #region 数据输出至辅助终端
                         string strRet = String.Empty;
@@ -1197,7 +1188,7 @@ namespace RalleNia
                         cd.lpData = strRet;
                         // cbData counts the ANSI bytes plus one for the terminating zero that the
                         // marshalled lpData string carries.
-                        cd.cbData = System.Text.Encoding.Default.GetBytes(strRet).Length + 1;
+                        cd.cbData = Encoding.Default.GetBytes(strRet).Length + 1;
                         // FindWindow matches the receiver by exact window title; SendMessage
                         // blocks until that window has handled WM_COPYDATA.
                         Win32.SendMessage(Win32.FindWindow(null, FrmMain.sysconfig.assistantCfg.AppName), (int)Win32.Msgs.WM_COPYDATA, 0, ref cd);
@@ -1303,7 +1294,6 @@ namespace RalleNia
         /// <returns></returns>
         private bool SavePlaneParameters()
         {
-            bool result = false;
             Configuration cfa = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
             try
             {
