@@ -84,18 +84,17 @@ namespace RalleNia
         /// </summary>
         public static void SetPath(string path, string pathValue)
         {
-            string getPath;
             bool pathIsExist = false;
-            getPath = SysEnvironment.GetSysEnvironmentByName("Path"); 
-            MessageBox.Show(getPath);
-            if (string.IsNullOrEmpty(getPath))
+            string strPath = SysEnvironment.GetSysEnvironmentByName("Path");
+            MessageBox.Show(strPath);
+            if (string.IsNullOrEmpty(strPath))
             {
                 SysEnvironment.SetSysEnvironment("Path", pathValue + ";");
                 return ;
             }
             else
             {
-                string[] aPath = getPath.Split(';');
+                string[] aPath = strPath.Split(';');
                 foreach (var spath in aPath)
                 {
                     if (spath == pathValue)
@@ -108,10 +107,10 @@ namespace RalleNia
                 {
                     // Example: "C:\a;C:\b" plus "D:\lib" becomes "C:\a;C:\b;D:\lib;". The result
                     // always ends with ';'.
-                    if (getPath.EndsWith(";"))
-                        SysEnvironment.SetSysEnvironment("Path", getPath + pathValue + ";");
+                    if (strPath.EndsWith(";"))
+                        SysEnvironment.SetSysEnvironment("Path", strPath + pathValue + ";");
                     else
-                        SysEnvironment.SetSysEnvironment("Path", getPath + ";" + pathValue + ";");
+                        SysEnvironment.SetSysEnvironment("Path", strPath + ";" + pathValue + ";");
                 }
 
                 return ;
