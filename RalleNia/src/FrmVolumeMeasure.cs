@@ -555,7 +555,7 @@ namespace RalleNia
                                 // The colour image goes through ptrImage, which is sized for
                                 // 1280x960x3. savePickupImage later reads that same buffer as the
                                 // last colour frame.
-                                Marshal.Copy(image.buffer, ptrImage, 0, image.width * image.height * 3);
+                                Marshal.Copy(image.buffer, ptrImage, 0, image.width * image.height * iChannel);
                                 rgbImage_ShiYin = createBitmap24bppRgb(ptrImage, image.width, image.height);
                                 try
                                 {
@@ -1115,10 +1115,10 @@ namespace RalleNia
                     {
                         #region 数据输出至辅助终端
                         string strRet = String.Empty;
-                        // When cameraType is 2, the line sent to the serial port has no barcode.
+                        // With cameraType Camera_None the line sent to the serial port has no barcode.
                         // It is [weight sep] L sep W sep H sep volume. For example, with "," it
                         // reads "2.5,300,200,150,9000000".
-                        if (FrmMain.sysconfig.cameraType == 2)
+                        if (FrmMain.sysconfig.cameraType == (int)CameraType.Camera_None)
                         {
                             if (1 == FrmMain.sysconfig.weightParaCfg.WeightEnable && FrmMain.sysconfig.weightParaCfg.RealTimeWeight == 0)
                             {
@@ -1184,7 +1184,7 @@ namespace RalleNia
                         strRet = $"{strRet}{FrmMain.sysconfig.assistantCfg.HandleBindSprt}{iPackageInfo[2].ToString()}";
 
                         CopyDataStruct cd;
-                        cd.dwData = (IntPtr)0;
+                        cd.dwData = IntPtr.Zero;
                         cd.lpData = strRet;
                         // cbData counts the ANSI bytes plus one for the terminating zero that the
                         // marshalled lpData string carries.
