@@ -57,10 +57,10 @@ namespace RalleNia
             [MarshalAs(UnmanagedType.Interface)] ref object ppUnk,
             int cPages, IntPtr lpPageClsID, int lcid, int dwReserved, IntPtr lpvReserved);
 
-        public FrmTakePhoto(FrmMain from)
+        public FrmTakePhoto(FrmMain form)
         {
             InitializeComponent();
-            _form = from;
+            _form = form;
         }
         private void FrmTakePhoto_FormClosed(object sender, FormClosedEventArgs e)
         {
@@ -201,8 +201,8 @@ namespace RalleNia
         private bool checkVideoConnection()
         {
             bool bOK = false;
-            DsDevice[] _SystemCamereas = DsDevice.GetDevicesOfCat(FilterCategory.VideoInputDevice);
-            foreach (DsDevice dev in _SystemCamereas)
+            DsDevice[] _SystemCameras = DsDevice.GetDevicesOfCat(FilterCategory.VideoInputDevice);
+            foreach (DsDevice dev in _SystemCameras)
             {
                 if (dev.DevicePath == devVideoPath)
                 {
@@ -215,17 +215,17 @@ namespace RalleNia
 
         private void initVideoList()
         {
-            DsDevice[] _SystemCamereas = DsDevice.GetDevicesOfCat(FilterCategory.VideoInputDevice);
+            DsDevice[] _SystemCameras = DsDevice.GetDevicesOfCat(FilterCategory.VideoInputDevice);
 
-            for (int i = 0; i < _SystemCamereas.Length; i++)
+            for (int i = 0; i < _SystemCameras.Length; i++)
             {
                 // Only the two named webcam models are accepted, and the first match wins. The
                 // device list always shows the same generic label, whatever the real name is.
-                if (_SystemCamereas[i].Name.IndexOf("Webcam C170") != -1 || _SystemCamereas[i].Name.IndexOf("Webcam C270") != -1)
+                if (_SystemCameras[i].Name.IndexOf("Webcam C170") != -1 || _SystemCameras[i].Name.IndexOf("Webcam C270") != -1)
                 {
                     cmbDeviceList.Items.Add("Contoso Video Device");
 
-                    List<string> availableResolutions = GetAllAvailableResolution(_SystemCamereas[i]);
+                    List<string> availableResolutions = GetAllAvailableResolution(_SystemCameras[i]);
                     foreach (string availableResolution in availableResolutions)
                     {
                         cmbVideoResolution.Items.Add(availableResolution);
@@ -241,7 +241,7 @@ namespace RalleNia
 
                     // devVideoPath is assigned after the resolution is selected. When the handler
                     // runs, the path is still empty, so the handler only parses the size.
-                    devVideoPath = _SystemCamereas[i].DevicePath;
+                    devVideoPath = _SystemCameras[i].DevicePath;
                     cmbDeviceList.SelectedIndex = 0;
 
                     if (initVideoCam(devVideoPath))
@@ -532,14 +532,14 @@ namespace RalleNia
                 theDevice = null;
             }
 
-            DsDevice[] _SystemCamereas = DsDevice.GetDevicesOfCat(FilterCategory.VideoInputDevice);
-            for (int i = 0; i < _SystemCamereas.Length; i++)
+            DsDevice[] _SystemCameras = DsDevice.GetDevicesOfCat(FilterCategory.VideoInputDevice);
+            for (int i = 0; i < _SystemCameras.Length; i++)
             {
-                if (_SystemCamereas[i].DevicePath == devVideoPath)
+                if (_SystemCameras[i].DevicePath == devVideoPath)
                 {
                     // The filter is bound by friendly name. If two devices share that name, the
                     // first one listed is opened.
-                    theDevice = CreateFilter(FilterCategory.VideoInputDevice, _SystemCamereas[i].Name);
+                    theDevice = CreateFilter(FilterCategory.VideoInputDevice, _SystemCameras[i].Name);
                     DisplayPropertyPage(theDevice);
                 }
             }
@@ -621,9 +621,9 @@ namespace RalleNia
 
             // The items have the form "WxH", for example "1280x720", which gives a width of 1280
             // and a height of 720. Any text that does not split into exactly two parts is ignored.
-            string strResulotion = cmbVideoResolution.SelectedItem.ToString();
+            string strResolution = cmbVideoResolution.SelectedItem.ToString();
 
-            string[] strTmp = strResulotion.Split('x');
+            string[] strTmp = strResolution.Split('x');
             if (strTmp.Length != 2)
             {
                 return;
