@@ -315,7 +315,7 @@ namespace RalleNia
             
             // Saving happens only when the sync option is 1 and a scanned item name has been set.
             // Otherwise the signal just clears.
-            if (Convert.ToBoolean(FrmMain.sysconfig.takephotoConfig.TakePhotoSync) != true)
+            if (!Convert.ToBoolean(FrmMain.sysconfig.takephotoConfig.TakePhotoSync))
             {
                 return;
             }
@@ -436,7 +436,7 @@ namespace RalleNia
             Configuration cfa = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
             try
             {
-                if (cbSaveByDate.Checked == true)
+                if (cbSaveByDate.Checked)
                 {
                     FrmMain.sysconfig.takephotoConfig.TakePhotoByDate = 1;
                 }
@@ -465,7 +465,7 @@ namespace RalleNia
             Configuration cfa = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
             try
             {
-                if (cbSavePhoto.Checked == true)
+                if (cbSavePhoto.Checked)
                 {
                     FrmMain.sysconfig.takephotoConfig.TakePhotoSync = 1;
                 }
@@ -613,7 +613,7 @@ namespace RalleNia
         {
             // A running preview must be stopped and the device released before it is reopened at
             // the new size. The worker stops first, since it reads from the device.
-            if (threadRun == true)
+            if (threadRun)
             {
                 takePhotoThreadFinalize();
                 videoCamFinalize();
