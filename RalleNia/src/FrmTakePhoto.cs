@@ -263,8 +263,7 @@ namespace RalleNia
                 // video inputs, such as when the camera is unplugged.
                 if (!checkVideoConnection()) return;
 
-                IntPtr pBits = IntPtr.Zero;
-                pBits = videoCam.GetBitMap();
+                IntPtr pBits = videoCam.GetBitMap();
                 // The pixels are copied out of pBits, which is freed at the end of this pass while
                 // the picture box still shows rgbPhoto. Both use the same 4-byte row padding.
                 byte[] frame = new byte[videoCam.Stride * videoCam.Height];
@@ -450,7 +449,7 @@ namespace RalleNia
             }
             catch (Exception er)
             {
-                MessageBox.Show(er.Message.ToString());
+                MessageBox.Show(er.Message);
                 return;
             }
             //modified and saved the file.
@@ -478,7 +477,7 @@ namespace RalleNia
             }
             catch (Exception er)
             {
-                MessageBox.Show(er.Message.ToString());
+                MessageBox.Show(er.Message);
                 return;
             }
             //modified and saved the file.
@@ -495,7 +494,7 @@ namespace RalleNia
             }
             catch (Exception er)
             {
-                MessageBox.Show(er.Message.ToString());
+                MessageBox.Show(er.Message);
                 return;
             }
             //modified and saved the file.
@@ -576,7 +575,7 @@ namespace RalleNia
             DsError.ThrowExceptionForHR( hr );
 
             // Create and display the OlePropertyFrame
-            object oDevice = ( object )dev;
+            object oDevice = dev;
             // OleCreatePropertyFrame is modal and returns once the user closes the property sheet.
             hr = OleCreatePropertyFrame(this.Handle, 0, 0, filterInfo.achName, 1, ref oDevice, caGUID.cElems, caGUID.pElems, 0, 0, IntPtr.Zero );
             DsError.ThrowExceptionForHR( hr );
