@@ -74,7 +74,7 @@ namespace RalleNia
         {
             this.Owner = _form;
             this.StartPosition = FormStartPosition.Manual;
-            this.Location = new System.Drawing.Point(this.Owner.Location.X + Owner.Width, this.Owner.Location.Y);
+            this.Location = new Point(this.Owner.Location.X + Owner.Width, this.Owner.Location.Y);
 
             // Turned off because takePhotoThread assigns picTakePhoto.Image from its worker
             // thread.
@@ -328,7 +328,7 @@ namespace RalleNia
             {
                 // TakePhotoPath must end in a separator, which btSelectFolder_Click ensures. For
                 // example, "D:\\Photos\\" becomes "D:\\Photos\\2024-05-01\\".
-                strFilePath = FrmMain.sysconfig.takephotoConfig.TakePhotoPath + System.DateTime.Now.ToString("yyyy-MM-dd") + System.IO.Path.DirectorySeparatorChar;
+                strFilePath = FrmMain.sysconfig.takephotoConfig.TakePhotoPath + DateTime.Now.ToString("yyyy-MM-dd") + Path.DirectorySeparatorChar;
             }
             else
             {
@@ -345,7 +345,7 @@ namespace RalleNia
             try
             {
                 //Create directory
-                if (!System.IO.Directory.Exists(strFilePath))
+                if (!Directory.Exists(strFilePath))
                 {
                     DirectoryInfo direct = new DirectoryInfo(strFilePath);
                     direct.Create();
@@ -357,9 +357,9 @@ namespace RalleNia
                 // The frame is drawn into a new bitmap of the chosen resolution. This copies the
                 // pixels out of the buffer the preview frame points at.
                 Bitmap tgtRgbPhoto = new Bitmap(videoWidth, videoHeight);
-                Graphics gfxScreenshot = System.Drawing.Graphics.FromImage(tgtRgbPhoto);
-                Rectangle srcRect = new System.Drawing.Rectangle(0, 0, videoWidth, videoHeight);
-                Rectangle tgtRect = new System.Drawing.Rectangle(0, 0, videoWidth, videoHeight);
+                Graphics gfxScreenshot = Graphics.FromImage(tgtRgbPhoto);
+                Rectangle srcRect = new Rectangle(0, 0, videoWidth, videoHeight);
+                Rectangle tgtRect = new Rectangle(0, 0, videoWidth, videoHeight);
                 gfxScreenshot.DrawImage(rgbPhoto, tgtRect, srcRect, GraphicsUnit.Pixel);
 
                 //Check image format
@@ -511,9 +511,9 @@ namespace RalleNia
                 string strFolder = dialog.SelectedPath; //get the selected file folder.
                 // A trailing separator is added so that the date folder and file name can be
                 // appended by plain string concatenation.
-                if (strFolder[strFolder.Length - 1] != System.IO.Path.DirectorySeparatorChar)
+                if (strFolder[strFolder.Length - 1] != Path.DirectorySeparatorChar)
                 {
-                    strFolder += System.IO.Path.DirectorySeparatorChar;
+                    strFolder += Path.DirectorySeparatorChar;
                 }
 
                 tbPhotoPath.Text = strFolder;
