@@ -26,7 +26,7 @@ namespace RalleNia
         private string devVideoPath;
         private int videoWidth;
         private int videoHeight;
-        private int videoFrame;
+        private int videoFrameRate;
 
         private Bitmap rgbPhoto;
         private Capture videoCam;
@@ -157,9 +157,9 @@ namespace RalleNia
         }
         bool initVideoCam(string strVideoPath)
         {
-            // A frame value of 0 is passed to Capture for the frame rate.
-            videoFrame = 0;
-            videoCam = new Capture(strVideoPath, videoFrame, videoWidth, videoHeight);
+            // A frame rate of 0 is passed to Capture.
+            videoFrameRate = 0;
+            videoCam = new Capture(strVideoPath, videoFrameRate, videoWidth, videoHeight);
 
             try
             {
