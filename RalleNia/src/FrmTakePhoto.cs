@@ -26,7 +26,7 @@ namespace RalleNia
         private string devVideoPath;
         private int videoWidth;
         private int videoHeight;
-        private int videoFrame;
+        private int videoFrameRate;
 
         private Bitmap rgbPhoto;
         private Capture videoCam;
@@ -57,10 +57,10 @@ namespace RalleNia
             [MarshalAs(UnmanagedType.Interface)] ref object ppUnk,
             int cPages, IntPtr lpPageClsID, int lcid, int dwReserved, IntPtr lpvReserved);
 
-        public FrmTakePhoto(FrmMain from)
+        public FrmTakePhoto(FrmMain form)
         {
             InitializeComponent();
-            _form = from;
+            _form = form;
         }
         private void FrmTakePhoto_FormClosed(object sender, FormClosedEventArgs e)
         {
@@ -74,7 +74,7 @@ namespace RalleNia
         {
             this.Owner = _form;
             this.StartPosition = FormStartPosition.Manual;
-            this.Location = new System.Drawing.Point(this.Owner.Location.X + Owner.Width, this.Owner.Location.Y);
+            this.Location = new Point(this.Owner.Location.X + Owner.Width, this.Owner.Location.Y);
 
             // Turned off because takePhotoThread assigns picTakePhoto.Image from its worker
             // thread.
@@ -157,9 +157,9 @@ namespace RalleNia
         }
         bool initVideoCam(string strVideoPath)
         {
-            // A frame value of 0 is passed to Capture for the frame rate.
-            videoFrame = 0;
-            videoCam = new Capture(strVideoPath, videoFrame, videoWidth, videoHeight);
+            // A frame rate of 0 is passed to Capture.
+            videoFrameRate = 0;
+            videoCam = new Capture(strVideoPath, videoFrameRate, videoWidth, videoHeight);
 
             try
             {
@@ -201,8 +201,8 @@ namespace RalleNia
         private bool checkVideoConnection()
         {
             bool bOK = false;
-            DsDevice[] _SystemCamereas = DsDevice.GetDevicesOfCat(FilterCategory.VideoInputDevice);
-            foreach (DsDevice dev in _SystemCamereas)
+            DsDevice[] _SystemCameras = DsDevice.GetDevicesOfCat(FilterCategory.VideoInputDevice);
+            foreach (DsDevice dev in _SystemCameras)
             {
                 if (dev.DevicePath == devVideoPath)
                 {
@@ -215,17 +215,17 @@ namespace RalleNia
 
         private void initVideoList()
         {
-            DsDevice[] _SystemCamereas = DsDevice.GetDevicesOfCat(FilterCategory.VideoInputDevice);
+            DsDevice[] _SystemCameras = DsDevice.GetDevicesOfCat(FilterCategory.VideoInputDevice);
 
-            for (int i = 0; i < _SystemCamereas.Length; i++)
+            for (int i = 0; i < _SystemCameras.Length; i++)
             {
                 // Only the two named webcam models are accepted, and the first match wins. The
                 // device list always shows the same generic label, whatever the real name is.
-                if (_SystemCamereas[i].Name.IndexOf("Webcam C170") != -1 || _SystemCamereas[i].Name.IndexOf("Webcam C270") != -1)
+                if (_SystemCameras[i].Name.IndexOf("Webcam C170") != -1 || _SystemCameras[i].Name.IndexOf("Webcam C270") != -1)
                 {
                     cmbDeviceList.Items.Add("Contoso Video Device");
 
-                    List<string> availableResolutions = GetAllAvailableResolution(_SystemCamereas[i]);
+                    List<string> availableResolutions = GetAllAvailableResolution(_SystemCameras[i]);
                     foreach (string availableResolution in availableResolutions)
                     {
                         cmbVideoResolution.Items.Add(availableResolution);
@@ -241,7 +241,7 @@ namespace RalleNia
 
                     // devVideoPath is assigned after the resolution is selected. When the handler
                     // runs, the path is still empty, so the handler only parses the size.
-                    devVideoPath = _SystemCamereas[i].DevicePath;
+                    devVideoPath = _SystemCameras[i].DevicePath;
                     cmbDeviceList.SelectedIndex = 0;
 
                     if (initVideoCam(devVideoPath))
@@ -263,8 +263,7 @@ namespace RalleNia
                 // video inputs, such as when the camera is unplugged.
                 if (!checkVideoConnection()) return;
 
-                IntPtr pBits = IntPtr.Zero;
-                pBits = videoCam.GetBitMap();
+                IntPtr pBits = videoCam.GetBitMap();
                 // The pixels are copied out of pBits, which is freed at the end of this pass while
                 // the picture box still shows rgbPhoto. Both use the same 4-byte row padding.
                 byte[] frame = new byte[videoCam.Stride * videoCam.Height];
@@ -315,7 +314,7 @@ namespace RalleNia
             
             // Saving happens only when the sync option is 1 and a scanned item name has been set.
             // Otherwise the signal just clears.
-            if (Convert.ToBoolean(FrmMain.sysconfig.takephotoConfig.TakePhotoSync) != true)
+            if (!Convert.ToBoolean(FrmMain.sysconfig.takephotoConfig.TakePhotoSync))
             {
                 return;
             }
@@ -329,7 +328,7 @@ namespace RalleNia
             {
                 // TakePhotoPath must end in a separator, which btSelectFolder_Click ensures. For
                 // example, "D:\\Photos\\" becomes "D:\\Photos\\2024-05-01\\".
-                strFilePath = FrmMain.sysconfig.takephotoConfig.TakePhotoPath + System.DateTime.Now.ToString("yyyy-MM-dd") + System.IO.Path.DirectorySeparatorChar;
+                strFilePath = FrmMain.sysconfig.takephotoConfig.TakePhotoPath + DateTime.Now.ToString("yyyy-MM-dd") + Path.DirectorySeparatorChar;
             }
             else
             {
@@ -346,7 +345,7 @@ namespace RalleNia
             try
             {
                 //Create directory
-                if (!System.IO.Directory.Exists(strFilePath))
+                if (!Directory.Exists(strFilePath))
                 {
                     DirectoryInfo direct = new DirectoryInfo(strFilePath);
                     direct.Create();
@@ -358,9 +357,9 @@ namespace RalleNia
                 // The frame is drawn into a new bitmap of the chosen resolution. This copies the
                 // pixels out of the buffer the preview frame points at.
                 Bitmap tgtRgbPhoto = new Bitmap(videoWidth, videoHeight);
-                Graphics gfxScreenshot = System.Drawing.Graphics.FromImage(tgtRgbPhoto);
-                Rectangle srcRect = new System.Drawing.Rectangle(0, 0, videoWidth, videoHeight);
-                Rectangle tgtRect = new System.Drawing.Rectangle(0, 0, videoWidth, videoHeight);
+                Graphics gfxScreenshot = Graphics.FromImage(tgtRgbPhoto);
+                Rectangle srcRect = new Rectangle(0, 0, videoWidth, videoHeight);
+                Rectangle tgtRect = new Rectangle(0, 0, videoWidth, videoHeight);
                 gfxScreenshot.DrawImage(rgbPhoto, tgtRect, srcRect, GraphicsUnit.Pixel);
 
                 //Check image format
@@ -436,7 +435,7 @@ namespace RalleNia
             Configuration cfa = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
             try
             {
-                if (cbSaveByDate.Checked == true)
+                if (cbSaveByDate.Checked)
                 {
                     FrmMain.sysconfig.takephotoConfig.TakePhotoByDate = 1;
                 }
@@ -450,7 +449,7 @@ namespace RalleNia
             }
             catch (Exception er)
             {
-                MessageBox.Show(er.Message.ToString());
+                MessageBox.Show(er.Message);
                 return;
             }
             //modified and saved the file.
@@ -465,7 +464,7 @@ namespace RalleNia
             Configuration cfa = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
             try
             {
-                if (cbSavePhoto.Checked == true)
+                if (cbSavePhoto.Checked)
                 {
                     FrmMain.sysconfig.takephotoConfig.TakePhotoSync = 1;
                 }
@@ -478,7 +477,7 @@ namespace RalleNia
             }
             catch (Exception er)
             {
-                MessageBox.Show(er.Message.ToString());
+                MessageBox.Show(er.Message);
                 return;
             }
             //modified and saved the file.
@@ -495,7 +494,7 @@ namespace RalleNia
             }
             catch (Exception er)
             {
-                MessageBox.Show(er.Message.ToString());
+                MessageBox.Show(er.Message);
                 return;
             }
             //modified and saved the file.
@@ -512,9 +511,9 @@ namespace RalleNia
                 string strFolder = dialog.SelectedPath; //get the selected file folder.
                 // A trailing separator is added so that the date folder and file name can be
                 // appended by plain string concatenation.
-                if (strFolder[strFolder.Length - 1] != System.IO.Path.DirectorySeparatorChar)
+                if (strFolder[strFolder.Length - 1] != Path.DirectorySeparatorChar)
                 {
-                    strFolder += System.IO.Path.DirectorySeparatorChar;
+                    strFolder += Path.DirectorySeparatorChar;
                 }
 
                 tbPhotoPath.Text = strFolder;
@@ -532,14 +531,14 @@ namespace RalleNia
                 theDevice = null;
             }
 
-            DsDevice[] _SystemCamereas = DsDevice.GetDevicesOfCat(FilterCategory.VideoInputDevice);
-            for (int i = 0; i < _SystemCamereas.Length; i++)
+            DsDevice[] _SystemCameras = DsDevice.GetDevicesOfCat(FilterCategory.VideoInputDevice);
+            for (int i = 0; i < _SystemCameras.Length; i++)
             {
-                if (_SystemCamereas[i].DevicePath == devVideoPath)
+                if (_SystemCameras[i].DevicePath == devVideoPath)
                 {
                     // The filter is bound by friendly name. If two devices share that name, the
                     // first one listed is opened.
-                    theDevice = CreateFilter(FilterCategory.VideoInputDevice, _SystemCamereas[i].Name);
+                    theDevice = CreateFilter(FilterCategory.VideoInputDevice, _SystemCameras[i].Name);
                     DisplayPropertyPage(theDevice);
                 }
             }
@@ -576,7 +575,7 @@ namespace RalleNia
             DsError.ThrowExceptionForHR( hr );
 
             // Create and display the OlePropertyFrame
-            object oDevice = ( object )dev;
+            object oDevice = dev;
             // OleCreatePropertyFrame is modal and returns once the user closes the property sheet.
             hr = OleCreatePropertyFrame(this.Handle, 0, 0, filterInfo.achName, 1, ref oDevice, caGUID.cElems, caGUID.pElems, 0, 0, IntPtr.Zero );
             DsError.ThrowExceptionForHR( hr );
@@ -613,7 +612,7 @@ namespace RalleNia
         {
             // A running preview must be stopped and the device released before it is reopened at
             // the new size. The worker stops first, since it reads from the device.
-            if (threadRun == true)
+            if (threadRun)
             {
                 takePhotoThreadFinalize();
                 videoCamFinalize();
@@ -621,9 +620,9 @@ namespace RalleNia
 
             // The items have the form "WxH", for example "1280x720", which gives a width of 1280
             // and a height of 720. Any text that does not split into exactly two parts is ignored.
-            string strResulotion = cmbVideoResolution.SelectedItem.ToString();
+            string strResolution = cmbVideoResolution.SelectedItem.ToString();
 
-            string[] strTmp = strResulotion.Split('x');
+            string[] strTmp = strResolution.Split('x');
             if (strTmp.Length != 2)
             {
                 return;
