@@ -201,24 +201,24 @@ namespace RalleNia
 
         private static bool GetDataSet(string sSql, string sConnectionString, SqlParameter[] parameters, ref DataSet dstemp, ref string sErrorMessage)
         {
-            SqlConnection cnPhone = new SqlConnection();
-            SqlCommand cmdPhone = new SqlCommand();
+            SqlConnection cn = new SqlConnection();
+            SqlCommand cmd = new SqlCommand();
             SqlDataAdapter SqlAdp;
 
             dstemp.Tables.Clear();
             sErrorMessage = "";
 
-            cnPhone.ConnectionString = sConnectionString;
+            cn.ConnectionString = sConnectionString;
 
             try
             {
-                if (cnPhone.State == ConnectionState.Open)
+                if (cn.State == ConnectionState.Open)
                 {
-                    cnPhone.Close();
+                    cn.Close();
                 }
 
 
-                cnPhone.Open();
+                cn.Open();
             }
             catch (Exception dbErr)
             {
@@ -228,12 +228,12 @@ namespace RalleNia
 
             try
             {
-                SqlAdp = new SqlDataAdapter(sSql, cnPhone);
+                SqlAdp = new SqlDataAdapter(sSql, cn);
                 SqlAdp.SelectCommand.Parameters.AddRange(parameters);
                 SqlAdp.Fill(dstemp);
-                cnPhone.Close();
-                cnPhone.Dispose();
-                cnPhone = null;
+                cn.Close();
+                cn.Dispose();
+                cn = null;
                 return true;
             }
             catch (Exception dbErr)
@@ -843,7 +843,7 @@ namespace RalleNia
 
             public SingalControlPortConfig singalControlPortCfg;
 
-            public DecodeConfig decodeCofig;
+            public DecodeConfig decodeConfig;
 
             public TrackingNoRule trackingRule;
 

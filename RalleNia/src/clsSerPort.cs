@@ -297,19 +297,19 @@ namespace RalleNia
             }
             try
             {
-                // The window is the newest sampleCount entries; firstValue holds their maximum and
-                // lastValue their minimum. E.g. 1.20, 1.22, 1.19 give a spread of 0.03. If
+                // The window is the newest sampleCount entries; maxValue holds their maximum and
+                // minValue their minimum. E.g. 1.20, 1.22, 1.19 give a spread of 0.03. If
                 // StablePrecision is at least 0.03, the result is 1.205 and the list is cleared.
                 List<string> arrayF = stableWeightList.GetRange(stableWeightList.Count - sampleCount, sampleCount);
-                float firstValue;
-                float lastValue;
+                float maxValue;
+                float minValue;
 
-                firstValue = arrayF.Max(item => float.Parse(item));
-                lastValue = arrayF.Min(item => float.Parse(item));
+                maxValue = arrayF.Max(item => float.Parse(item));
+                minValue = arrayF.Min(item => float.Parse(item));
 
-                if ((firstValue - lastValue) <= FrmMain.sysconfig.weightParaCfg.StablePrecision)
+                if ((maxValue - minValue) <= FrmMain.sysconfig.weightParaCfg.StablePrecision)
                 {
-                    stableWeight = (firstValue + lastValue) / 2.0f;
+                    stableWeight = (maxValue + minValue) / 2.0f;
                     stableWeightList.Clear();
                     return true;
                 }

@@ -42,7 +42,7 @@ namespace RalleNia
             this.cbEnableColor = new System.Windows.Forms.CheckBox();
             this.cbRedoUnblank = new System.Windows.Forms.CheckBox();
             this.txtLeastHeight = new System.Windows.Forms.TextBox();
-            this.txtThinTreshold = new System.Windows.Forms.TextBox();
+            this.txtThinThreshold = new System.Windows.Forms.TextBox();
             this.label6 = new System.Windows.Forms.Label();
             this.cbAlwaysBox = new System.Windows.Forms.CheckBox();
             this.label4 = new System.Windows.Forms.Label();
@@ -263,7 +263,7 @@ namespace RalleNia
             this.groupBox2.Controls.Add(this.cbEnableColor);
             this.groupBox2.Controls.Add(this.cbRedoUnblank);
             this.groupBox2.Controls.Add(this.txtLeastHeight);
-            this.groupBox2.Controls.Add(this.txtThinTreshold);
+            this.groupBox2.Controls.Add(this.txtThinThreshold);
             this.groupBox2.Controls.Add(this.label6);
             this.groupBox2.Controls.Add(this.cbAlwaysBox);
             this.groupBox2.Controls.Add(this.label4);
@@ -302,12 +302,12 @@ namespace RalleNia
             this.txtLeastHeight.Size = new System.Drawing.Size(71, 21);
             this.txtLeastHeight.TabIndex = 0;
             // 
-            // txtThinTreshold
+            // txtThinThreshold
             // 
-            this.txtThinTreshold.Location = new System.Drawing.Point(87, 59);
-            this.txtThinTreshold.Name = "txtThinTreshold";
-            this.txtThinTreshold.Size = new System.Drawing.Size(71, 21);
-            this.txtThinTreshold.TabIndex = 0;
+            this.txtThinThreshold.Location = new System.Drawing.Point(87, 59);
+            this.txtThinThreshold.Name = "txtThinThreshold";
+            this.txtThinThreshold.Size = new System.Drawing.Size(71, 21);
+            this.txtThinThreshold.TabIndex = 0;
             // 
             // label6
             // 
@@ -436,7 +436,7 @@ namespace RalleNia
         private System.Windows.Forms.GroupBox groupBox2;
         private System.Windows.Forms.CheckBox cbAlwaysBox;
         private System.Windows.Forms.CheckBox cbRedoUnblank;
-        private System.Windows.Forms.TextBox txtThinTreshold;
+        private System.Windows.Forms.TextBox txtThinThreshold;
         private System.Windows.Forms.Label label4;
         private System.Windows.Forms.TextBox txtLeastHeight;
         private System.Windows.Forms.Label label6;

@@ -35,7 +35,7 @@ namespace RalleNia
                 this.txtWidthCalibrationValue.Text = FrmMain.sysconfig.volumeConfig.VolumeWidthCalibrationValue.ToString();
                 this.txtHeightCalibrationValue.Text = FrmMain.sysconfig.volumeConfig.VolumeHeightCalibrationValue.ToString();
 
-                this.txtThinTreshold.Text = FrmMain.sysconfig.volumeConfig.ThinThreshold.ToString();
+                this.txtThinThreshold.Text = FrmMain.sysconfig.volumeConfig.ThinThreshold.ToString();
                 this.txtLeastHeight.Text = FrmMain.sysconfig.volumeConfig.LeastHeight.ToString();
 
                 this.txtVolumeRetry.Text = FrmMain.sysconfig.volumeConfig.VolumeRetry.ToString();
@@ -120,7 +120,7 @@ namespace RalleNia
                 FrmMain.sysconfig.volumeConfig.VolumeWidthCalibrationValue = float.Parse(this.txtWidthCalibrationValue.Text);
                 FrmMain.sysconfig.volumeConfig.VolumeHeightCalibrationValue = float.Parse(this.txtHeightCalibrationValue.Text);
 
-                FrmMain.sysconfig.volumeConfig.ThinThreshold = int.Parse(this.txtThinTreshold.Text);
+                FrmMain.sysconfig.volumeConfig.ThinThreshold = int.Parse(this.txtThinThreshold.Text);
                 FrmMain.sysconfig.volumeConfig.LeastHeight = int.Parse(this.txtLeastHeight.Text);
 
                 FrmMain.sysconfig.volumeConfig.VolumeRetry = int.Parse(this.txtVolumeRetry.Text);
@@ -199,7 +199,7 @@ namespace RalleNia
 
                 config.AppSettings.Settings["EnableColor"].Value = FrmMain.sysconfig.volumeConfig.EnableColor.ToString();
 
-                config.AppSettings.Settings["ThinThreshold"].Value = this.txtThinTreshold.Text;
+                config.AppSettings.Settings["ThinThreshold"].Value = this.txtThinThreshold.Text;
                 config.AppSettings.Settings["LeastHeight"].Value = this.txtLeastHeight.Text;
 
                 config.AppSettings.Settings["VolumeRetry"].Value = this.txtVolumeRetry.Text;
