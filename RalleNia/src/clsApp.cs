@@ -27,7 +27,7 @@ namespace RalleNia
             Assembly thisAssembly = Assembly.GetExecutingAssembly();
             AssemblyTitleAttribute aTitle = (AssemblyTitleAttribute)
                                             AssemblyTitleAttribute.GetCustomAttribute(thisAssembly, typeof(AssemblyTitleAttribute));
-            return aTitle.Title.ToString();
+            return aTitle.Title;
         }
         
         public static bool AppendMeasuredValue(string strDecodeOut, string strWeightOut, float fLength, float fWidth, float fHeight)
@@ -118,7 +118,7 @@ namespace RalleNia
             }
             catch (Exception e2)
             {
-                sErrorMessage = e2.Message.ToString();
+                sErrorMessage = e2.Message;
                 MessageBox.Show(sErrorMessage);
                 return false;
             }
@@ -140,7 +140,7 @@ namespace RalleNia
             }
             catch (Exception e2)
             {
-                sErrorMessage = e2.Message.ToString();
+                sErrorMessage = e2.Message;
                 MessageBox.Show(sErrorMessage);
                 cn.Close(); // 关闭连接时回滚未提交的事务
                 return false;
@@ -162,7 +162,7 @@ namespace RalleNia
             }
             catch (Exception e2)
             {
-                sErrorMessage = e2.Message.ToString();
+                sErrorMessage = e2.Message;
                 return false;
             }
 
@@ -188,7 +188,7 @@ namespace RalleNia
             }
             catch (Exception e2)
             {
-                sErrorMessage = sSql1 + "  " + sSql2 + e2.Message.ToString();
+                sErrorMessage = sSql1 + "  " + sSql2 + e2.Message;
                 cn.Close(); // 关闭连接时回滚未提交的事务
                 return false;
             }
@@ -222,7 +222,7 @@ namespace RalleNia
             }
             catch (Exception dbErr)
             {
-                sErrorMessage = dbErr.Message.ToString();
+                sErrorMessage = dbErr.Message;
                 return false;
             }
 
@@ -238,7 +238,7 @@ namespace RalleNia
             }
             catch (Exception dbErr)
             {
-                sErrorMessage = dbErr.Message.ToString();
+                sErrorMessage = dbErr.Message;
                 return false;
             }
         }
@@ -279,7 +279,7 @@ namespace RalleNia
                 OpenFileDialog ofd = new OpenFileDialog();
                 ofd.Filter = "All Files|*.*";
                 ofd.ShowDialog();
-                sFileName = ofd.FileName.ToString();
+                sFileName = ofd.FileName;
                 if (sFileName.Length > 0)
                 {
                     sErrorMessage = "";
@@ -301,7 +301,7 @@ namespace RalleNia
             }
             catch (Exception e)
             {
-                sErrorMessage = e.Message.ToString();
+                sErrorMessage = e.Message;
                 return false;
             }
         }
@@ -313,7 +313,7 @@ namespace RalleNia
                 OpenFileDialog ofd = new OpenFileDialog();
                 ofd.Filter = "Flash Files (*.btw)|*.btw|All Files|*.*";
                 ofd.ShowDialog();
-                sFileName = ofd.FileName.ToString();
+                sFileName = ofd.FileName;
                 if (sFileName.Length > 0)
                 {
                     sErrorMessage = "";
@@ -335,7 +335,7 @@ namespace RalleNia
             }
             catch (Exception e)
             {
-                sErrorMessage = e.Message.ToString();
+                sErrorMessage = e.Message;
                 return false;
             }
         }
@@ -347,7 +347,7 @@ namespace RalleNia
                 OpenFileDialog ofd = new OpenFileDialog();
                 ofd.Filter = "Flash Files (*.txt)|*.txt|All Files|*.*";
                 ofd.ShowDialog();
-                sFileName = ofd.FileName.ToString();
+                sFileName = ofd.FileName;
                 if (sFileName.Length > 0)
                 {
                     sErrorMessage = "";
@@ -369,7 +369,7 @@ namespace RalleNia
             }
             catch (Exception e)
             {
-                sErrorMessage = e.Message.ToString();
+                sErrorMessage = e.Message;
                 return false;
             }
         }
@@ -870,7 +870,7 @@ namespace RalleNia
 
         public static bool IsNumeric(string value)  //判断是不是数值型
         {
-            return System.Text.RegularExpressions.Regex.IsMatch(value, @"^[+-]?(\d+[.]?\d*|[.]\d+)$");
+            return Regex.IsMatch(value, @"^[+-]?(\d+[.]?\d*|[.]\d+)$");
         }
 
         public static bool IsInt(string value, ref string sErrorMessage) // 判断是不是整形数字
@@ -882,7 +882,7 @@ namespace RalleNia
             }
             catch (Exception e)
             {
-                sErrorMessage = e.Message.ToString();
+                sErrorMessage = e.Message;
                 return false;
             }
         }
@@ -896,19 +896,19 @@ namespace RalleNia
             }
             catch (Exception e)
             {
-                sErrorMessage = e.Message.ToString();
+                sErrorMessage = e.Message;
                 return false;
             }
         }
 
         public static bool IsInt(string value) // 判断是不是整形数字
         {
-            return System.Text.RegularExpressions.Regex.IsMatch(value, @"^[+-]?\d+$");
+            return Regex.IsMatch(value, @"^[+-]?\d+$");
         }
 
         public static bool IsUnsign(string value)  //判断是不是数值型
         {
-            return System.Text.RegularExpressions.Regex.IsMatch(value, @"^(\d+[.]?\d*|[.]\d+)$");
+            return Regex.IsMatch(value, @"^(\d+[.]?\d*|[.]\d+)$");
         }
 
         public string OpenDialog()

@@ -77,7 +77,7 @@ namespace RalleNia
                 ManagementObjectCollection moc = mc.GetInstances();
                 foreach (ManagementObject mo in moc)
                 {
-                    if ((bool)mo["IPEnabled"] == true)
+                    if ((bool)mo["IPEnabled"])
                     {
                         mac = mo["MacAddress"].ToString();
                         break;
@@ -121,10 +121,10 @@ namespace RalleNia
                 ManagementObjectCollection moc = mc.GetInstances();
                 foreach (ManagementObject mo in moc)
                 {
-                    if ((bool)mo["IPEnabled"] == true)
+                    if ((bool)mo["IPEnabled"])
                     {
-                        System.Array ar;
-                        ar = (System.Array)(mo.Properties["IpAddress"].Value);
+                        Array ar;
+                        ar = (Array)(mo.Properties["IpAddress"].Value);
                         st = ar.GetValue(0).ToString();
                         break;
                     }
@@ -145,7 +145,7 @@ namespace RalleNia
             {
 
                 string st = "";
-                st = System.Environment.UserName;
+                st = Environment.UserName;
                 return st;
             }
             catch
@@ -179,7 +179,7 @@ namespace RalleNia
         {
             try
             {
-                return System.Environment.MachineName;
+                return Environment.MachineName;
             }
             catch
             {

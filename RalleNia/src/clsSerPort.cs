@@ -93,7 +93,7 @@ namespace RalleNia
             }
             catch (Exception ex)
             {
-                sErrorMessage = ex.Message.ToString();
+                sErrorMessage = ex.Message;
                 return false;
             }
 
@@ -276,7 +276,7 @@ namespace RalleNia
             }
             catch (Exception ex)
             {
-                sErrorMessage = ex.Message.ToString();
+                sErrorMessage = ex.Message;
                 str_builder.Clear(); // 丢弃无法解析的数据,下次重新累积
             }
         }

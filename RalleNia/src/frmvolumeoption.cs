@@ -11,7 +11,7 @@ namespace RalleNia
             InitializeComponent();
         }
 
-        IntPtr LastWindow = System.IntPtr.Zero;
+        IntPtr LastWindow = IntPtr.Zero;
         private void FrmVolumeOption_Load(object sender, EventArgs e)
         {
             ShowVolumeConfig();
