@@ -89,10 +89,7 @@ namespace RalleNia
 
             if (GetDataSet(sSql, sConnectionString, parameters, ref dsTemp, ref sErrorMessage))
             {
-                if (dsTemp.Tables[0].Rows.Count > 0)
-                    return true;
-                 else                    
-                    return false;  
+                return dsTemp.Tables[0].Rows.Count > 0;
             }
             else
                 return false;
@@ -920,8 +917,7 @@ namespace RalleNia
 
             if (pOpenDialog.ShowDialog() == DialogResult.OK)
             {
-                string d = pOpenDialog.FileName;
-                return d;
+                return pOpenDialog.FileName;
             }
 
             //user cancel
@@ -932,14 +928,7 @@ namespace RalleNia
         {
             try
             {
-                if (File.Exists(sFileName))
-                {
-                    return true;
-                }
-                else
-                {
-                    return false;
-                }
+                return File.Exists(sFileName);
             }
             catch
             {

@@ -144,9 +144,7 @@ namespace RalleNia
             try
             {
 
-                string st = "";
-                st = Environment.UserName;
-                return st;
+                return Environment.UserName;
             }
             catch
             {
