@@ -59,7 +59,7 @@ namespace RalleNia
                 m_SpCom.DataReceived += new SerialDataReceivedEventHandler(ReceiveSignalControlData);
                 // Output 0 is switched on as soon as the port opens, and close switches it off
                 // again before closing.
-                SignalControlSetSwitch(0, true);
+                SignalControlSetSwitch((int)SC_OUTPUT_PINNUM.Y1, true);
             }
         }
 
@@ -72,7 +72,7 @@ namespace RalleNia
         {
             if (m_SpCom != null && m_SpCom.IsOpen)
             {
-                SignalControlSetSwitch(0, false);
+                SignalControlSetSwitch((int)SC_OUTPUT_PINNUM.Y1, false);
                 m_SpCom.Close();
             }
         }
