@@ -27,7 +27,7 @@ namespace RalleNia
             Assembly thisAssembly = Assembly.GetExecutingAssembly();
             AssemblyTitleAttribute aTitle = (AssemblyTitleAttribute)
                                             AssemblyTitleAttribute.GetCustomAttribute(thisAssembly, typeof(AssemblyTitleAttribute));
-            return aTitle.Title.ToString();
+            return aTitle.Title;
         }
         
         public static bool AppendMeasuredValue(string strDecodeOut, string strWeightOut, float fLength, float fWidth, float fHeight)
@@ -89,10 +89,7 @@ namespace RalleNia
 
             if (GetDataSet(sSql, sConnectionString, parameters, ref dsTemp, ref sErrorMessage))
             {
-                if (dsTemp.Tables[0].Rows.Count > 0)
-                    return true;
-                 else                    
-                    return false;  
+                return dsTemp.Tables[0].Rows.Count > 0;
             }
             else
                 return false;
@@ -118,7 +115,7 @@ namespace RalleNia
             }
             catch (Exception e2)
             {
-                sErrorMessage = e2.Message.ToString();
+                sErrorMessage = e2.Message;
                 MessageBox.Show(sErrorMessage);
                 return false;
             }
@@ -140,7 +137,7 @@ namespace RalleNia
             }
             catch (Exception e2)
             {
-                sErrorMessage = e2.Message.ToString();
+                sErrorMessage = e2.Message;
                 MessageBox.Show(sErrorMessage);
                 cn.Close(); // 关闭连接时回滚未提交的事务
                 return false;
@@ -162,7 +159,7 @@ namespace RalleNia
             }
             catch (Exception e2)
             {
-                sErrorMessage = e2.Message.ToString();
+                sErrorMessage = e2.Message;
                 return false;
             }
 
@@ -188,7 +185,7 @@ namespace RalleNia
             }
             catch (Exception e2)
             {
-                sErrorMessage = sSql1 + "  " + sSql2 + e2.Message.ToString();
+                sErrorMessage = sSql1 + "  " + sSql2 + e2.Message;
                 cn.Close(); // 关闭连接时回滚未提交的事务
                 return false;
             }
@@ -201,44 +198,44 @@ namespace RalleNia
 
         private static bool GetDataSet(string sSql, string sConnectionString, SqlParameter[] parameters, ref DataSet dstemp, ref string sErrorMessage)
         {
-            SqlConnection cnPhone = new SqlConnection();
-            SqlCommand cmdPhone = new SqlCommand();
+            SqlConnection cn = new SqlConnection();
+            SqlCommand cmd = new SqlCommand();
             SqlDataAdapter SqlAdp;
 
             dstemp.Tables.Clear();
             sErrorMessage = "";
 
-            cnPhone.ConnectionString = sConnectionString;
+            cn.ConnectionString = sConnectionString;
 
             try
             {
-                if (cnPhone.State == ConnectionState.Open)
+                if (cn.State == ConnectionState.Open)
                 {
-                    cnPhone.Close();
+                    cn.Close();
                 }
 
 
-                cnPhone.Open();
+                cn.Open();
             }
             catch (Exception dbErr)
             {
-                sErrorMessage = dbErr.Message.ToString();
+                sErrorMessage = dbErr.Message;
                 return false;
             }
 
             try
             {
-                SqlAdp = new SqlDataAdapter(sSql, cnPhone);
+                SqlAdp = new SqlDataAdapter(sSql, cn);
                 SqlAdp.SelectCommand.Parameters.AddRange(parameters);
                 SqlAdp.Fill(dstemp);
-                cnPhone.Close();
-                cnPhone.Dispose();
-                cnPhone = null;
+                cn.Close();
+                cn.Dispose();
+                cn = null;
                 return true;
             }
             catch (Exception dbErr)
             {
-                sErrorMessage = dbErr.Message.ToString();
+                sErrorMessage = dbErr.Message;
                 return false;
             }
         }
@@ -279,7 +276,7 @@ namespace RalleNia
                 OpenFileDialog ofd = new OpenFileDialog();
                 ofd.Filter = "All Files|*.*";
                 ofd.ShowDialog();
-                sFileName = ofd.FileName.ToString();
+                sFileName = ofd.FileName;
                 if (sFileName.Length > 0)
                 {
                     sErrorMessage = "";
@@ -301,7 +298,7 @@ namespace RalleNia
             }
             catch (Exception e)
             {
-                sErrorMessage = e.Message.ToString();
+                sErrorMessage = e.Message;
                 return false;
             }
         }
@@ -313,7 +310,7 @@ namespace RalleNia
                 OpenFileDialog ofd = new OpenFileDialog();
                 ofd.Filter = "Flash Files (*.btw)|*.btw|All Files|*.*";
                 ofd.ShowDialog();
-                sFileName = ofd.FileName.ToString();
+                sFileName = ofd.FileName;
                 if (sFileName.Length > 0)
                 {
                     sErrorMessage = "";
@@ -335,7 +332,7 @@ namespace RalleNia
             }
             catch (Exception e)
             {
-                sErrorMessage = e.Message.ToString();
+                sErrorMessage = e.Message;
                 return false;
             }
         }
@@ -347,7 +344,7 @@ namespace RalleNia
                 OpenFileDialog ofd = new OpenFileDialog();
                 ofd.Filter = "Flash Files (*.txt)|*.txt|All Files|*.*";
                 ofd.ShowDialog();
-                sFileName = ofd.FileName.ToString();
+                sFileName = ofd.FileName;
                 if (sFileName.Length > 0)
                 {
                     sErrorMessage = "";
@@ -369,7 +366,7 @@ namespace RalleNia
             }
             catch (Exception e)
             {
-                sErrorMessage = e.Message.ToString();
+                sErrorMessage = e.Message;
                 return false;
             }
         }
@@ -843,7 +840,7 @@ namespace RalleNia
 
             public SingalControlPortConfig singalControlPortCfg;
 
-            public DecodeConfig decodeCofig;
+            public DecodeConfig decodeConfig;
 
             public TrackingNoRule trackingRule;
 
@@ -870,7 +867,7 @@ namespace RalleNia
 
         public static bool IsNumeric(string value)  //判断是不是数值型
         {
-            return System.Text.RegularExpressions.Regex.IsMatch(value, @"^[+-]?(\d+[.]?\d*|[.]\d+)$");
+            return Regex.IsMatch(value, @"^[+-]?(\d+[.]?\d*|[.]\d+)$");
         }
 
         public static bool IsInt(string value, ref string sErrorMessage) // 判断是不是整形数字
@@ -882,7 +879,7 @@ namespace RalleNia
             }
             catch (Exception e)
             {
-                sErrorMessage = e.Message.ToString();
+                sErrorMessage = e.Message;
                 return false;
             }
         }
@@ -896,19 +893,19 @@ namespace RalleNia
             }
             catch (Exception e)
             {
-                sErrorMessage = e.Message.ToString();
+                sErrorMessage = e.Message;
                 return false;
             }
         }
 
         public static bool IsInt(string value) // 判断是不是整形数字
         {
-            return System.Text.RegularExpressions.Regex.IsMatch(value, @"^[+-]?\d+$");
+            return Regex.IsMatch(value, @"^[+-]?\d+$");
         }
 
         public static bool IsUnsign(string value)  //判断是不是数值型
         {
-            return System.Text.RegularExpressions.Regex.IsMatch(value, @"^(\d+[.]?\d*|[.]\d+)$");
+            return Regex.IsMatch(value, @"^(\d+[.]?\d*|[.]\d+)$");
         }
 
         public string OpenDialog()
@@ -920,8 +917,7 @@ namespace RalleNia
 
             if (pOpenDialog.ShowDialog() == DialogResult.OK)
             {
-                string d = pOpenDialog.FileName;
-                return d;
+                return pOpenDialog.FileName;
             }
 
             //user cancel
@@ -932,14 +928,7 @@ namespace RalleNia
         {
             try
             {
-                if (File.Exists(sFileName))
-                {
-                    return true;
-                }
-                else
-                {
-                    return false;
-                }
+                return File.Exists(sFileName);
             }
             catch
             {

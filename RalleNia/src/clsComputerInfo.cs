@@ -77,7 +77,7 @@ namespace RalleNia
                 ManagementObjectCollection moc = mc.GetInstances();
                 foreach (ManagementObject mo in moc)
                 {
-                    if ((bool)mo["IPEnabled"] == true)
+                    if ((bool)mo["IPEnabled"])
                     {
                         mac = mo["MacAddress"].ToString();
                         break;
@@ -121,10 +121,10 @@ namespace RalleNia
                 ManagementObjectCollection moc = mc.GetInstances();
                 foreach (ManagementObject mo in moc)
                 {
-                    if ((bool)mo["IPEnabled"] == true)
+                    if ((bool)mo["IPEnabled"])
                     {
-                        System.Array ar;
-                        ar = (System.Array)(mo.Properties["IpAddress"].Value);
+                        Array ar;
+                        ar = (Array)(mo.Properties["IpAddress"].Value);
                         st = ar.GetValue(0).ToString();
                         break;
                     }
@@ -144,9 +144,7 @@ namespace RalleNia
             try
             {
 
-                string st = "";
-                st = System.Environment.UserName;
-                return st;
+                return Environment.UserName;
             }
             catch
             {
@@ -179,7 +177,7 @@ namespace RalleNia
         {
             try
             {
-                return System.Environment.MachineName;
+                return Environment.MachineName;
             }
             catch
             {
